@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static class SENBDLGlobal {
+	public static Quaternion sphereOfCubesRotation;
+	public static SENBDLMainCube mainCube;
+	public static float timeScale;
+}
