@@ -474,7 +474,7 @@ public class WeaponMgr : MonoBehaviour
 				{	
 					GameObject mon  = monsters[i];
 
-					if (mon.GetComponentInChildren<Monster>().eMonsterType == Monster.MonsterType.Ground
+					if (mon.GetComponentInChildren<Monster>().eMonsterType == Monster.MonsterType.Short_Attack
 						|| mon.GetComponentInChildren<Monster>().eMonsterType == Monster.MonsterType.Long_Attack 
 						|| (mon.GetComponentInChildren<Monster>().eMonsterType == Monster.MonsterType.Summon_monsters
 						    && mon.GetComponentInChildren<Monster>().summonersState == Monster.SummonersState.Summoners_Walk)) 

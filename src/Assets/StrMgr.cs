@@ -7,11 +7,35 @@ public enum ELanType
     ELT_EN,
 }
 
-public class StringData
+public class StringData : BaseDataObject
 {
-	public int mStrType;
 	public string mStr_cn;
 	public string mStr_en;
+
+	// Local/Strings.xml: 1 id, 2 Chinese, 3 English
+	public override void OnSetValue(int column, string text)
+	{
+		switch (column)
+		{
+		case 1: mID = ToInt(text); break;
+		case 2: mStr_cn = text; break;
+		case 3: mStr_en = text; break;
+		}
+	}
+
+	public override void ReadFromStream(System.IO.BinaryReader br)
+	{
+		mID = br.ReadInt32();
+		mStr_cn = br.ReadString();
+		mStr_en = br.ReadString();
+	}
+
+	public override void WriteToStream(System.IO.BinaryWriter bw)
+	{
+		bw.Write(mID);
+		bw.Write(mStr_cn ?? string.Empty);
+		bw.Write(mStr_en ?? string.Empty);
+	}
 }
 
 public class StrMgr : MonoBehaviour

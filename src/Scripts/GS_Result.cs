@@ -32,7 +32,7 @@ public class GS_Result : MonoBehaviour
 		PlayerBigImage.sprite = H.GetResourceSprite(GameLogic.mInstance.curPlayerData.mResName, "PlayerBigImg");
 		PlayerBigImage.SetNativeSize ();
 
-		if (GameLogic.mInstance.gameResult == EGameResult.EGR_WIN) 
+		if (GameLogic.mInstance.gameResult == EGameResult.EGR_Win) 
         {
 			timeCol = 1.5f;
         }
@@ -60,7 +60,7 @@ public class GS_Result : MonoBehaviour
                 LoseBalance();
             }
 
-            if (GameLogic.mInstance.gameResult == EGameResult.EGR_WIN && isFirstWin)
+            if (GameLogic.mInstance.gameResult == EGameResult.EGR_Win && isFirstWin)
             {
                 isFirstWin = false;
                 WinBalance();

@@ -171,7 +171,7 @@ public class GameLogic : MonoBehaviour
             }
         }
 
-		if(gameResult == EGameResult.EGR_WIN)
+		if(gameResult == EGameResult.EGR_Win)
         {
             endCoin = GlobalData.GetCoin();
         }

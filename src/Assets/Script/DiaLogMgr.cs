@@ -116,7 +116,7 @@ public class DiaLogMgr : MonoBehaviour {
                 }
 
             }
-            if (StrMgr.language == Language.CN)
+            if (StrMgr.language == ELanType.ELT_CN)
             {
                 mTalkContent.text = mDiaLog.mContentCN;
                 mTalkContent2.text = mDiaLog.mContentCN;

@@ -29,7 +29,7 @@ public class StarEffectMrg : MonoBehaviour
     void OnEnable()
     {
         CurStar = 0;
-        if (GameLogic.mInstance.gameResult == EGameResult.EGR_Success)
+        if (GameLogic.mInstance.gameResult == EGameResult.EGR_Win)
         {
             Invoke("TalkFrameShow", 2.3f);
         }
@@ -60,7 +60,7 @@ public class StarEffectMrg : MonoBehaviour
     {
         TalkFrame.SetActive(true);
 
-        if (GameLogic.mInstance.gameResult == EGameResult.EGR_Success)
+        if (GameLogic.mInstance.gameResult == EGameResult.EGR_Win)
         {
             mTalk.text = StrMgr.Get(122);
         }
@@ -73,7 +73,7 @@ public class StarEffectMrg : MonoBehaviour
 
     public void StarEffectAni()
     {
-        if (GameLogic.mInstance.gameResult != EGameResult.EGR_Success)
+        if (GameLogic.mInstance.gameResult != EGameResult.EGR_Win)
         {
             return;
         }

@@ -1,0 +1,1 @@
+public class BossSoundMgr : OneSoundMgr<BossSoundMgr> { }

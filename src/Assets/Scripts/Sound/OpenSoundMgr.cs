@@ -1,0 +1,1 @@
+public class OpenSoundMgr : OneSoundMgr<OpenSoundMgr> { }

@@ -1,0 +1,1 @@
+public class ShieldSoundMgr : OneSoundMgr<ShieldSoundMgr> { }
