@@ -60,6 +60,7 @@ public static partial class Host
     // The editor tool's part: read the tables in tool mode, then write the encrypted bins.
     public static bool Convert()
     {
+        mConverted = false;
         GameObject reader = Engine.Asset(new GameObject("XmlDataReader"));
         reader.AddComponent<XmlDataReader>();
         GameObject tool = Make("Tool");

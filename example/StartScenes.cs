@@ -21,19 +21,21 @@ public static partial class Host
         return s;
     }
 
-    // DiaLogMgr with its talk frame; the ButtonTest button steps through the story.
+    // DiaLogMgr with its talk frame: the ButtonTest panel holds the lines and steps through the story.
     public static DiaLogMgr MakeDiaLog(Transform root)
     {
         DiaLogMgr d = Make<DiaLogMgr>("DiaLogMgr", root);
         d.mSprites = StaticDataMgr.mInstance.diaLogDataMap.Values.Select(x => x.mHeadName).Where(n => n != string.Empty).Distinct()
             .Select(n => Resources.Load<Sprite>("Head/" + n)).ToArray();
-        d.mNpcName = new[] { Make<Text>("NpcName", d.transform), Make<Text>("NpcName2", d.transform) };
-        d.mImage = new[] { Make<Image>("Head", d.transform).gameObject, Make<Image>("Head2", d.transform).gameObject };
-        d.mArrow = new[] { Make("Arrow", d.transform, true), Make("Arrow2", d.transform, true) };
-        d.ButtonTest = MakeButton("ButtonTest", d.transform, () => { d.OnDisPlayDiaLogSound(); d.OnDisPlayDiaLog(); }).gameObject;
-        d.ButtonTest.SetActive(false);
-        Blank(d, d.transform);
+        Transform panel = MakeButton("ButtonTest", d.transform, () => { d.OnDisPlayDiaLogSound(); d.OnDisPlayDiaLog(); }).transform;
+        d.ButtonTest = panel.gameObject;
+        d.mNpcName = new[] { Make<Text>("NpcName", panel), Make<Text>("NpcName2", panel) };
+        d.mImage = new[] { Make<Image>("Head", panel).gameObject, Make<Image>("Head2", panel).gameObject };
+        d.mArrow = new[] { Make("Arrow", panel, true), Make("Arrow2", panel, true) };
+        Blank(d, panel);
         d.mTalkContent2.enabled = false;
+        d.mNpcName[1].enabled = false;
+        d.ButtonTest.SetActive(false);
         return d;
     }
 
@@ -56,11 +58,12 @@ public static partial class Host
         enter.mDailyReward = new DailyReward[3];
         for (int i = 0; i < 3; i++)
         {
-            enter.mDailyReward[i] = Make<DailyReward>("Day" + (i + 1), root.transform);
-            Blank(enter.mDailyReward[i], enter.mDailyReward[i].transform);
-            enter.mDailyReward[i].mDayText.name = "Day" + (i + 1) + "Text";
-            enter.mDailyReward[i].mCoinText.name = "Day" + (i + 1) + "Coins";
-            enter.mDailyReward[i].mClaimedTag.name = "Day" + (i + 1) + "Claimed";
+            DailyReward day = enter.mDailyReward[i] = Make<DailyReward>("Day" + (i + 1), root.transform);
+            day.mDayText = Make<Text>("Day" + (i + 1) + "Text", day.transform);
+            day.mCoinText = Make<Text>("Day" + (i + 1) + "Coins", day.transform);
+            Text claimed = Make<Text>("Day" + (i + 1) + "Claimed", day.transform);
+            claimed.text = "claimed";
+            day.mClaimedTag = claimed.gameObject;
         }
         enter.mGetButton = MakeButton("GetButton", root.transform, enter.OnClickGetReward).gameObject;
         enter.mGoNextButton = MakeButton("NextButton", root.transform, enter.OnClickGoNext).gameObject;
