@@ -23,6 +23,25 @@ public static partial class Host
         mgr.stateDetail = new MenuState_Detail();
         mgr.stateLevel = new MenuState_Level();
         Button Btn(string name, Transform p) { return MakeButton(name, p, () => mgr.OnButtonForCurState(name)); }
+        // The named fields of the state: a child named after each, of the field's type.
+        void Put(Transform parent, string fields)
+        {
+            foreach (string name in fields.Split(' '))
+            {
+                FieldInfo f = typeof(MenuState_Main).GetField(name);
+                f.SetValue(m, f.FieldType == typeof(GameObject) ? Make(name, parent, true) : Make(name, parent, true).AddComponent(f.FieldType));
+            }
+        }
+        GameObject Label(string name, Transform parent, string text) { Text t = Make<Text>(name, parent); t.text = text; return t.gameObject; }
+        T[] Many<T>(string name, int n, Transform parent) where T : Component { return Enumerable.Range(0, n).Select(i => Make<T>(name + i, parent)).ToArray(); }
+        Sprite[] Sprites(params string[] paths) { return paths.Select(p => Resources.Load<Sprite>(p)).ToArray(); }
+        // Ten power pips; those that show in a run carry a mark.
+        Image[] Pips(string name, Transform parent, bool marked)
+        {
+            Image[] pips = Many<Image>(name, 10, parent);
+            if (marked) foreach (Image p in pips) Label(p.name + "On", p.transform, "*");
+            return pips;
+        }
         Transform Panel(string field, Transform p, bool active = true, bool animated = false)
         {
             GameObject go = Make(field, p, active);
@@ -34,7 +53,7 @@ public static partial class Host
 
         // Backdrop and the canvas with the top bar: wallet, coin and ad buttons, back.
         Transform bg = Panel("backGroundPrefab", r, true, true);
-        Put(m, Panel("PlayerStage", bg), "playerBigImg");
+        Put(Panel("PlayerStage", bg), "playerBigImg");
         Transform canvas = Panel("CanvasRoot", r, true, true);
         mgr.coinsCntText = Make<Text>("Coins", canvas);
         mgr.moneyCntText = Make<Text>("Money", canvas);
@@ -46,7 +65,7 @@ public static partial class Host
         // The hero page: the hero's card, the arrows between heroes, the loadout.
         Transform page = Panel("playerPrefab", canvas);
         Transform detail = Panel("playerDetail", Panel("PlayerInfo", page, true, true));
-        Put(m, detail, "playerName playerDesc mPowerText mHPText playerHPText");
+        Put(detail, "playerName playerDesc mPowerText mHPText playerHPText");
         m.playerFightValueImgList = Many<Image>("playerFightValue", 3, detail);
         m.fightValueSprites = Sprites("UI/fightEmpty", "UI/fightHalf", "UI/fightFull");
         m.enterGameButton = Btn("startbattle", detail);
@@ -79,7 +98,7 @@ public static partial class Host
             // Presses and releases reach the gun icons through EventTriggerListener; the toggle is the "equipped" frame.
             MenuWeaponIcon w = Icon("weapon" + i, () => { }, out locks[i], out ups[i + 2]);
             Toggle t = Make<Toggle>("weapon" + i + "Chosed", w.transform);
-            t.isOn = chosen.Contains(StaticDataMgr.mInstance.playerDataMap[Mathf.Max(1, MenuMgr.mCurShowPlayerID)].mUseWeapon[i]);
+            t.isOn = chosen.Contains(StaticDataMgr.mInstance.playerDataMap[MenuMgr.mCurShowPlayerID].mUseWeapon[i]);
             t.onValueChanged.AddListener(on => { if (on) GlobalData.SelectWeapon(MenuMgr.mCurShowPlayerID, StaticDataMgr.mInstance.playerDataMap[MenuMgr.mCurShowPlayerID].mUseWeapon[i]); });
             m.weaponChosedList[i] = t.gameObject;
             return w;
@@ -100,8 +119,8 @@ public static partial class Host
 
         // The weapon upgrade panel: three stat rows, the per-kind groups, the charge box (buy button its child 3).
         Transform up = Panel("weaponLevelUp", canvas, false);
-        Put(m, up, "mTitle1 mLevelShow weaponLevelText weaponNameText weaponIntrText weaponShowIcon weaponPlayerIcon weaponEquiped selectionLuck");
-        Make<CoinTextCtrl>("upgradeCoins", up);
+        Put(up, "mTitle1 mLevelShow weaponLevelText weaponNameText weaponIntrText weaponShowIcon weaponPlayerIcon weaponEquiped selectionLuck");
+        Make<Text>("upgradeCoins", up).gameObject.AddComponent<CoinTextCtrl>();
         m.selectionSign = Make<Toggle>("weaponchosed", up);
         m.selectionSign.onValueChanged.AddListener(on => mgr.OnButtonForCurState("weaponchosed"));
         m.leftWeaponButton = Btn("weaponleft", up);
@@ -109,7 +128,7 @@ public static partial class Host
         (Image[] stars, GameObject levelUp, Text cost, GameObject max) Row(string row, string label, string button)
         {
             Transform p = Panel(row, up);
-            Put(m, p, label);
+            Put(p, label);
             GameObject b = Btn(button, p).gameObject;
             return (Many<Image>(row + "Star", 10, p), b, Make<Text>(button + "Cost", b.transform), Label(row + "Max", p, "MAX"));
         }
@@ -117,24 +136,24 @@ public static partial class Host
         (m.weaponSheetStar, m.sheetLevelUp, m.weaponSheetCase, m.sheetLevelMax) = Row("weaponSheet", "weaponSheetType", "weaponsheetstar");
         (m.weaponPowerStar, m.powerLevelUp, m.weaponPowerCase, m.powerLevelMax) = Row("weaponPower", "mCD", "weaponpowerstar");
         m.starValueSprite = Sprites("WeaponNew/star", "WeaponNew/starGray");
-        Put(m, Panel("gunPower", up), "mBulletCnt curBullentCnt curBullentCntMax mBulletMaxCnt maxBullentCnt curClipVolume");
-        Put(m, Panel("grenadePower", up), "mGrenadeCnt grenadeCnt maxGrenadeCnt");
+        Put(Panel("gunPower", up), "mBulletCnt curBullentCnt curBullentCntMax mBulletMaxCnt maxBullentCnt curClipVolume");
+        Put(Panel("grenadePower", up), "mGrenadeCnt grenadeCnt maxGrenadeCnt");
         Transform shipPower = Panel("shipPower", up);
-        Put(m, shipPower, "mStartPower starShipPower");
+        Put(shipPower, "mStartPower");
         m.starShipPowerDown = Pips("starShipPowerDown", shipPower, false);
-        Put(m, Panel("gunObj", up), "weaponChosed weaponLevelChosed");
+        Put(Panel("gunObj", up), "weaponChosed weaponLevelChosed");
         Transform ship = Panel("shipObj", up);
-        Put(m, ship, "starShipChosed shipLevelChosed");
+        Put(ship, "starShipChosed shipLevelChosed");
         m.starShipPowerUp = Pips("starShipPowerUp", ship, true);
         Transform charge = Panel("gunChargePower", up);
-        Put(m, charge, "bullentClipAdd bullentAddCase curBullentCntChosedProgress");
+        Put(charge, "bullentClipAdd bullentAddCase curBullentCntChosedProgress");
         Make<Image>("bulentcntadd", charge);
         foreach (Text t in new[] { m.weaponLevelText, m.weaponLevelChosed, m.shipLevelChosed }) Label(t.name + "Max", t.transform, "MAX");
         m.curBullentCntMax.AddComponent<Text>().text = "unlimited";
 
         // The item shop: a row an item with its buy button item0..item2.
         Transform shop = Panel("itemPlane", canvas, false, true);
-        Put(m, shop, "mTitle2");
+        Put(shop, "mTitle2");
         m.itemDetailList = new GameObject[3];
         m.itemName = new Text[3]; m.itemDetail = new Text[3]; m.itemCnt = new Text[3]; m.itemPrice = new Text[3];
         for (int i = 0; i < 3; i++)
@@ -176,37 +195,5 @@ public static partial class Host
         m.itemPlaneAni = m.itemPlane.GetComponent<Animator>();
         Blank(m, Panel("Unused", canvas, false));
         root.SetActive(true);
-    }
-
-    // Makes the named fields of a script or state: a child named after each, of the field's type.
-    static void Put(object o, Transform parent, string fields)
-    {
-        foreach (string name in fields.Split(' '))
-        {
-            FieldInfo f = o.GetType().GetField(name);
-            f.SetValue(o, f.FieldType == typeof(GameObject) ? Make(name, parent, true) : Make(name, parent, true).AddComponent(f.FieldType));
-        }
-    }
-
-    static GameObject Label(string name, Transform parent, string text)
-    {
-        Text t = Make<Text>(name, parent);
-        t.text = text;
-        return t.gameObject;
-    }
-
-    static T[] Many<T>(string name, int n, Transform parent) where T : Component
-    {
-        return Enumerable.Range(0, n).Select(i => Make<T>(name + i, parent)).ToArray();
-    }
-
-    static Sprite[] Sprites(params string[] paths) { return paths.Select(p => Resources.Load<Sprite>(p)).ToArray(); }
-
-    // Ten power pips; those that show in a run carry a mark.
-    static Image[] Pips(string name, Transform parent, bool marked)
-    {
-        Image[] pips = Many<Image>(name, 10, parent);
-        if (marked) foreach (Image p in pips) Label(p.name + "On", p.transform, "*");
-        return pips;
     }
 }

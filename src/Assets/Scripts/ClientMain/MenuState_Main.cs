@@ -698,6 +698,10 @@ public class MenuState_Main : BaseState
                 curBullentCnt.gameObject.SetActive(true);
                 curBullentCntMax.SetActive(false);
                 curBullentCnt.text = OnClickWeaponIconAddBullent(weaponCurIDS).ToString();
+                if (weaponType == WeaponType.Grenade_Type)
+                {
+                    GrenadeAddLoad();
+                }
             }
         }
             isPointDown = false;
