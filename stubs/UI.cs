@@ -60,7 +60,9 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
+        [SerializeField] float mFillAmount = 1f;
+        // Kept between 0 and 1, as Unity does.
+        public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp(value, 0f, 1f); } }
         public void SetNativeSize() { }
     }
 
