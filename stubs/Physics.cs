@@ -62,8 +62,9 @@ namespace UnityEngine
             List<RaycastHit> hits = new List<RaycastHit>();
             foreach (BoxCollider c in Colliders(layerMask))
             {
+                // As in Unity, a collider that holds the ray's start isn't hit.
                 float tMin = 0, tMax = maxDistance;
-                bool hit = true;
+                bool hit = Vector3.Distance(Nearest(c, ray.origin), ray.origin) > 0;
                 for (int axis = 0; axis < 3 && hit; axis++)
                 {
                     float o = Get(ray.origin, axis), d = Get(ray.direction, axis), lo = Get(c.Min, axis), hi = Get(c.Max, axis);
@@ -84,11 +85,17 @@ namespace UnityEngine
             List<RaycastHit> hits = new List<RaycastHit>();
             foreach (BoxCollider c in Colliders(layerMask))
             {
-                Vector3 min = c.Min, max = c.Max;
-                Vector3 nearest = new Vector3(Mathf.Clamp(origin.x, min.x, max.x), Mathf.Clamp(origin.y, min.y, max.y), Mathf.Clamp(origin.z, min.z, max.z));
+                Vector3 nearest = Nearest(c, origin);
                 if (Vector3.Distance(nearest, origin) <= radius) hits.Add(new RaycastHit { collider = c, point = nearest, distance = 0 });
             }
             return hits.ToArray();
+        }
+
+        // The point of the box nearest to p (p itself when inside).
+        static Vector3 Nearest(BoxCollider c, Vector3 p)
+        {
+            Vector3 min = c.Min, max = c.Max;
+            return new Vector3(Mathf.Clamp(p.x, min.x, max.x), Mathf.Clamp(p.y, min.y, max.y), Mathf.Clamp(p.z, min.z, max.z));
         }
 
         static float Get(Vector3 v, int axis) { return axis == 0 ? v.x : axis == 1 ? v.y : v.z; }
