@@ -28,35 +28,27 @@ public class SoundEffectMgr : MonoBehaviour
 
     public void OnPlaySoundEffect(string name)
     {
-        if (!isSoundEffectTag)
-            return;
-        AudioClip clip = FindSound(name);
-        if (clip == null)
-            return;
-        mAudioSource.clip = clip;
-        mAudioSource.Play();
+        if (isSoundEffectTag)
+            Play(mAudioSource, name);
     }
 
     public void OnPlayBackMusic(string name)
     {
-        if (!GlobalData.GetBackMusicPlayTag())
-            return;
-        AudioClip clip = FindSound(name);
-        if (clip == null)
-            return;
-        mMusicSource.clip = clip;
-        mMusicSource.Play();
+        if (GlobalData.GetBackMusicPlayTag())
+            Play(mMusicSource, name);
     }
 
-    AudioClip FindSound(string name)
+    // Plays the clip of that name, if there is one.
+    void Play(AudioSource source, string name)
     {
         foreach (AudioClip sound in mSounds)
         {
             if (name == sound.name)
             {
-                return sound;
+                source.clip = sound;
+                source.Play();
+                return;
             }
         }
-        return null;
     }
 }
