@@ -21,7 +21,7 @@ public class StartMgr : MonoBehaviour
     void Start()
     {
         // 首次运行：剧情（DiaLogMgr）结束前开始按钮不可用
-        if (!GlobalData.GetEventTag("FirstRun") && DiaLogMgr.mInstance != null)
+        if (!GlobalData.GetEventTag("FirstRun"))
         {
             UnActive(false);
             EventMgr.FireEvent("FirstRun", "FirstRun");
