@@ -206,7 +206,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform mParent;
         internal List<Transform> mChildren = new List<Transform>();
@@ -254,7 +254,6 @@ namespace UnityEngine
         public Transform FindChild(string path) { return Find(path); }
         public void Translate(float x, float y, float z) { localPosition += new Vector3(x, y, z); }
         public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
-        public IEnumerator GetEnumerator() { return mChildren.ToList().GetEnumerator(); }
     }
 
     // Copies a hierarchy with its components; references inside it are pointed at the copies.
