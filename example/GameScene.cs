@@ -10,20 +10,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static partial class Host
 {
     const int MonsterLayer = 9, GroundLayer = 10, ShipLayer = 8, BulletLayer = 13;
-
-    // Starts a level as the world map's level button does (MenuMgr.OnSelectLevel).
-    public static void StartLevel(int level)
-    {
-        GameLogic.LoadLevelData(level);
-        SceneManager.LoadScene("Game");
-        GlobalData.SetCurLevelID(level);
-    }
 
     static void BuildGame()
     {
@@ -96,10 +87,7 @@ public static partial class Host
         // The bottom bar: three guns, the grenade, the ship's strike with its ten power stars, three items.
         WeaponMgr weapons = Make("WeaponMgr", r).AddComponent<WeaponMgr>();
         game.weaponMgr = weapons.gameObject;
-        weapons.weaponList = Enumerable.Range(0, 3).Select(i => WeaponSlot("Weapon" + i, "Gun" + (i + 1), down, () =>
-        {
-            if (WeaponMgr.mInstance.CanSwitchToWeapon(i)) WeaponMgr.mInstance.SwitchWeapon(i);
-        })).ToArray();
+        weapons.weaponList = Enumerable.Range(0, 3).Select(i => WeaponSlot("Weapon" + i, "Gun" + (i + 1), down, () => weapons.SwitchWeapon(i))).ToArray();
         foreach (Weapon w in weapons.weaponList)
         {
             w.shootLayerMask = (1 << MonsterLayer) | (1 << GroundLayer);

@@ -111,7 +111,7 @@ public static partial class Host
         return go;
     }
 
-    // A tap on a button, a toggle or an object with pointer handlers.
+    // A tap on a button, a toggle or an object with pointer handlers; none reaches a disabled or non-interactable one.
     public static bool Click(string name)
     {
         GameObject go = Find(name);
@@ -119,7 +119,7 @@ public static partial class Host
         Button b = go.GetComponent<Button>();
         Toggle t = go.GetComponent<Toggle>();
         EventTrigger trigger = go.GetComponent<EventTrigger>();
-        if ((b != null && !b.interactable) || (t != null && !t.interactable)) { Console.WriteLine(name + " is not interactable"); return false; }
+        if ((b != null && (!b.interactable || !b.enabled)) || (t != null && !t.interactable)) { Console.WriteLine(name + " is not interactable"); return false; }
         if (trigger != null) { trigger.OnPointerDown(new PointerEventData()); trigger.OnPointerUp(new PointerEventData()); trigger.OnPointerClick(new PointerEventData()); }
         if (t != null) { t.isOn = !t.isOn; t.onValueChanged.Invoke(t.isOn); }
         if (b != null) b.onClick.Invoke();

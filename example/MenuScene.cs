@@ -91,16 +91,12 @@ public static partial class Host
         }
         m.starShipIcon = Icon("starship", () => mgr.OnButtonForCurState("starship"), out m.shipSignLock, out ups[1]);
         m.grenadeIcon = Icon("grenade", () => mgr.OnButtonForCurState("grenade"), out m.grenadeSignLock, out ups[0]);
-        int[] chosen = GlobalData.GetSelectWeapon(MenuMgr.mCurShowPlayerID);
         m.weaponChosedList = new GameObject[5];
         m.weaponIconList = Enumerable.Range(0, 5).Select(i =>
         {
             // Presses and releases reach the gun icons through EventTriggerListener; the toggle is the "equipped" frame.
             MenuWeaponIcon w = Icon("weapon" + i, () => { }, out locks[i], out ups[i + 2]);
-            Toggle t = Make<Toggle>("weapon" + i + "Chosed", w.transform);
-            t.isOn = chosen.Contains(StaticDataMgr.mInstance.playerDataMap[MenuMgr.mCurShowPlayerID].mUseWeapon[i]);
-            t.onValueChanged.AddListener(on => { if (on) GlobalData.SelectWeapon(MenuMgr.mCurShowPlayerID, StaticDataMgr.mInstance.playerDataMap[MenuMgr.mCurShowPlayerID].mUseWeapon[i]); });
-            m.weaponChosedList[i] = t.gameObject;
+            m.weaponChosedList[i] = Make<Toggle>("weapon" + i + "Chosed", w.transform).gameObject;
             return w;
         }).ToArray();
         m.weaponSignLock = locks;

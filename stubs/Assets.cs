@@ -40,12 +40,9 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop, playOnAwake = true;
         public float spatialBlend, time;
-        // What this source played, so a run can show the sounds.
-        public static List<string> mPlayed = new List<string>();
         public void Play()
         {
             if (clip == null) return;
-            mPlayed.Add(clip.name);
             Debug.Log("[sound] " + clip.name + (loop ? " (loop)" : ""));
         }
     }
@@ -103,11 +100,6 @@ namespace UnityEngine
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
         public static void SetString(string key, string value) { Values[key] = value; Save(); }
-        public static int GetInt(string key, int defaultValue = 0) { return int.TryParse(GetString(key, null), out int v) ? v : defaultValue; }
-        public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
-        public static float GetFloat(string key, float defaultValue = 0) { return float.TryParse(GetString(key, null), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v) ? v : defaultValue; }
-        public static void SetFloat(string key, float value) { SetString(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() { File.WriteAllText(mFile, JsonSerializer.Serialize(Values)); }
     }
 

@@ -161,16 +161,15 @@ namespace UnityEngine
         public TouchPhase phase;
     }
 
-    // Set by the host: a finger on the screen (mirrored to the mouse position, as on a phone) and buttons.
+    // Set by the host: a finger on the screen (mirrored to the mouse position and its button, as on a phone).
     public static class Input
     {
         static List<Touch> mTouches = new List<Touch>();
-        static HashSet<string> mButtons = new HashSet<string>();
         public static Vector3 mousePosition;
 
         public static int touchCount { get { return mTouches.Count; } }
         public static Touch GetTouch(int index) { return mTouches[index]; }
-        public static bool GetButton(string name) { return mButtons.Contains(name); }
+        public static bool GetButton(string name) { return mTouches.Count > 0; }
 
         public static void SetTouch(float x, float y, TouchPhase phase)
         {
@@ -178,7 +177,6 @@ namespace UnityEngine
             mTouches.Add(new Touch { fingerId = 0, position = new Vector2(x, y), phase = phase });
             mousePosition = new Vector3(x, y, 0);
         }
-        public static void SetButton(string name, bool down) { if (down) mButtons.Add(name); else mButtons.Remove(name); }
-        public static void Clear() { mTouches.Clear(); mButtons.Clear(); }
+        public static void Clear() { mTouches.Clear(); }
     }
 }

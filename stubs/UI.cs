@@ -105,9 +105,8 @@ namespace UnityEngine.EventSystems
     public class EventSystem
     {
         public static EventSystem current = new EventSystem();
-        // Set by the host: whether the finger is over a UI element.
-        public bool mPointerOverUI;
-        public bool IsPointerOverGameObject() { return mPointerOverUI; }
-        public bool IsPointerOverGameObject(int pointerId) { return mPointerOverUI; }
+        // The host's touches are on the battlefield; its taps on the UI come as clicks.
+        public bool IsPointerOverGameObject() { return false; }
+        public bool IsPointerOverGameObject(int pointerId) { return false; }
     }
 }

@@ -123,7 +123,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random mRandom = new System.Random();
-        public static void InitState(int seed) { mRandom = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : mRandom.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)mRandom.NextDouble() * (max - min); }
         public static Vector3 insideUnitSphere

@@ -14,13 +14,18 @@ public class GameTests
 {
     // ---- helpers ----
 
-    // A fresh save set up by `save`, the level started, run until the hero may shoot (the tutorial marked seen).
+    // A fresh save in the Menu scene, set up by `save`, then the world map's level button (MenuMgr.OnSelectLevel).
+    static void StartLevel(int level, Action save = null)
+    {
+        TestGame.Start("Menu");
+        save?.Invoke();
+        MenuMgr.mInstance.OnSelectLevel(level);
+    }
+
+    // The level started, run until the hero may shoot (the tutorial marked seen).
     static GS_Game Play(int level, Action save = null, bool quiet = true)
     {
-        TestGame.Start();
-        GlobalData.SetEventTag("Game_StartLevel_" + level);
-        save?.Invoke();
-        Host.StartLevel(level);
+        StartLevel(level, () => { GlobalData.SetEventTag("Game_StartLevel_" + level); save?.Invoke(); });
         Host.Run(6);
         GS_Game game = GS_Game.mInstance;
         Assert.True(game.player.isCanShoot);
@@ -71,8 +76,7 @@ public class GameTests
     [Fact]
     public void G1_LevelStartLandsTheShipSeatsTheArmedHeroAndTalksTheTutorialBeforeTheWaves()
     {
-        TestGame.Start();
-        Host.StartLevel(1);
+        StartLevel(1);
         Host.Run(1);
         Assert.Equal(EGameState.EGS_Ready, GameLogic.mInstance.GetCurState());
         Assert.True(Shown("BackGround1") && !Shown("BackGround2"));
@@ -180,7 +184,7 @@ public class GameTests
         TouchAt(Spawn(1, 2), 0.2f);
         Assert.Equal(Weapons.weaponList[1].weaponData.mClipVolume - 1, Weapons.weaponList[1].clipBulletCnt);
         Assert.Equal(Weapons.weaponList[0].weaponData.mClipVolume, Weapons.weaponList[0].clipBulletCnt);
-        Click("Gun3");
+        Assert.False(Host.Click("Gun3"));
         Assert.Equal(1, Weapons.curWeaponIdx);
     }
 

@@ -11,7 +11,6 @@ public class StartMgr : MonoBehaviour
     public static StartMgr mInstance;
 
     public Button mStartButton;
-    public string mRewardSceneName = "DiaLogScenes";
 
     void Awake()
     {
@@ -35,10 +34,6 @@ public class StartMgr : MonoBehaviour
 
     public void OnStartClick()
     {
-        if (!mStartButton.interactable)
-        {
-            return;
-        }
         SoundEffectMgr.mInstance.OnPlaySoundEffect("ButtonClick");
 
         int tagYear = TimeMgr.mInstance.mTime.Year;
@@ -46,7 +41,7 @@ public class StartMgr : MonoBehaviour
         int tagDay = TimeMgr.mInstance.mTime.Day;
         if (!GlobalData.GetCurDayRewardTag(tagYear.ToString() + tagMonth.ToString() + tagDay.ToString()))
         {
-            SceneManager.LoadScene(mRewardSceneName);
+            SceneManager.LoadScene("DiaLogScenes");
         }
         else
         {

@@ -6,14 +6,12 @@ using UnityEngine.UI;
 /// </summary>
 public class DailyReward : MonoBehaviour
 {
-    public int mRewardID;
     public Text mDayText;
     public Text mCoinText;
     public GameObject mClaimedTag;
 
     public void ShowReward(int rewardID, int coinCnt, bool claimed)
     {
-        mRewardID = rewardID;
         mDayText.text = rewardID.ToString();
         mCoinText.text = coinCnt.ToString();
         mClaimedTag.SetActive(claimed);

@@ -591,6 +591,7 @@ public class MenuState_Main : BaseState
         {
             weaponChosedList[1].GetComponent<Toggle>().isOn = true;
             weaponChosedList[1].GetComponent<Toggle>().onValueChanged.Invoke(true);
+            GlobalData.SelectWeapon(MenuMgr.mCurShowPlayerID, 2);
             GlobalData.SettWeaponTag("qiang12", true);
             GlobalData.SetWeaponBulletCnt(2,Mathf.Min( 999, StaticDataMgr.mInstance.weaponDataMap[2].mMaxClipCount * StaticDataMgr.mInstance.weaponDataMap[2].mClipVolume ));
             weaponIconList[1].mProgress.fillAmount = 1f;
@@ -599,6 +600,7 @@ public class MenuState_Main : BaseState
         {
             weaponChosedList[2].GetComponent<Toggle>().isOn = true;
             weaponChosedList[2].GetComponent<Toggle>().onValueChanged.Invoke(true);
+            GlobalData.SelectWeapon(MenuMgr.mCurShowPlayerID, 3);
             GlobalData.SettWeaponTag("qiang13", true);
             GlobalData.SetWeaponBulletCnt(3, Mathf.Min(999, StaticDataMgr.mInstance.weaponDataMap[3].mMaxClipCount * StaticDataMgr.mInstance.weaponDataMap[3].mClipVolume));
             weaponIconList[2].mProgress.fillAmount = 1f;
