@@ -14,7 +14,9 @@ using UnityEngine.UI;
 
 public static partial class Host
 {
-    public const float FrameTime = 1f / 30f;
+    // A frame: a fixed step, so that runs repeat, which unlike 1/30 s divides none of the game's whole-second times
+    // (a wave's start time would fall on a frame's end and pass its check twice; Unity's frame times don't line up so).
+    public const float FrameTime = 0.0334f;
 
     // The game reads its files relative to the Unity project root, src/.
     public static void EnterProjectRoot()

@@ -33,7 +33,7 @@ namespace UnityEngine
             return go;
         }
 
-        public static void Frame(float dt = 1f / 30f)
+        public static void Frame(float dt)
         {
             mFrame++;
             Time.deltaTime = dt * Time.timeScale;
@@ -52,7 +52,7 @@ namespace UnityEngine
         }
 
         // Runs frames for the given seconds of unscaled time.
-        public static void Run(float seconds, float dt = 1f / 30f)
+        public static void Run(float seconds, float dt)
         {
             for (float t = 0; t < seconds - 1e-4f; t += dt) Frame(dt);
         }

@@ -100,14 +100,16 @@ public class GameTests
     public void G2_WavesComeWithTheirLabelProgressBarAndMinimapIcons()
     {
         GS_Game game = Play(4, quiet: false);
-        Host.Run(2.5f);
+        Host.Run(5.5f);
         Assert.Equal("Wave 1", game.curWave.text);
         Assert.Equal(4, Monsters().Length);
         Assert.Equal(4, GameObject.Find("LittleMap").transform.childCount);
         Assert.InRange(game.gameProgress.fillAmount, 0.9f, 0.99f);
+        // Wave 1 cleared early: wave 2 comes once, with the table's count.
         Kill(Monsters());
         Host.Run(3);
         Assert.Equal("Wave 2", game.curWave.text);
+        Assert.Equal(4 + 2, Monsters().Length);
         Assert.True(game.gameProgress.fillAmount < 0.7f);
     }
 
