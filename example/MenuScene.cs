@@ -3,6 +3,7 @@
 // MenuState_Main.OnButtonClicked (click startbattle, weapon0..weapon4 take press and release, ...); the map's level
 // buttons are level1..level30 and level1001..level1003; coin and ad are MenuMgr.OnClickCoin and OnShowAd.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -174,6 +175,9 @@ public static partial class Host
         m.chosedPassed = Enumerable.Range(1, 30).Select(n => Level(n).gameObject).ToArray();
         m.mSpecialPassed = Enumerable.Range(1001, 3).Select(n => Level(n).gameObject).ToArray();
         Panel("shipTag", map, false);
+        // The map's closing clip: at its end the map is off the screen (the game's worldBigMapActiveFalse).
+        map.GetComponent<Animator>().states = new List<AnimatorState> { new AnimatorState("Shown"),
+            new AnimatorState("WorldMapAnimation1", 0.3f, "Shown").Behaviour(new ClipEnd { mEnd = m.worldBigMapActiveFalse }) };
         LevelStarsShow stars = Make<LevelStarsShow>("mStarsRoot", canvas);
         stars.starImages = Sprites("UI/levelStar", "UI/levelStarGray");
         stars.stars = Many<Image>("levelStar", 3, stars.transform);
@@ -192,4 +196,11 @@ public static partial class Host
         Blank(m, Panel("Unused", canvas, false));
         root.SetActive(true);
     }
+}
+
+// What a clip keys at its end (the object shown or hidden), done by the game's own method for it.
+public class ClipEnd : StateMachineBehaviour
+{
+    public Action mEnd;
+    public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { mEnd(); }
 }

@@ -236,12 +236,19 @@ public class MenuTests
     }
 
     [Fact]
-    public void M9_BackClosesAPanelThenLeavesForTheStartScene()
+    public void M9_BackClosesAPanelOrTheMapThenLeavesForTheStartScene()
     {
         MenuState_Main m = Menu();
         Click("weapon0", "back");
         Assert.False(m.weaponLevelUp.activeSelf);
         Assert.True(m.playerPrefab.activeSelf);
+        Click("startbattle", "back");
+        Host.Run(1);
+        Assert.False(m.worldBigMap.activeSelf);
+        Assert.True(m.playerPrefab.activeSelf);
+        Click("startbattle");
+        Assert.True(m.worldBigMap.activeSelf);
+        Click("back");
         Click("itemicon", "back", "back");
         Host.Run(0.1f);
         Assert.Equal("Start", Engine.mSceneName);
