@@ -347,7 +347,8 @@ public static partial class Host
     }
 
     // A monster's controller, from the parameters the code sets: WalkSpeed (0 = stop, 999 = frozen), Hp, Open (a
-    // summoned monster not yet opened), Back (the boss steps back after an attack), Frozen (true = thawed),
+    // summoned monster not yet opened), Back (the boss steps back after an attack, then forward
+    // again with its Walk behaviour), Frozen (true = thawed),
     // AttackInterval (read by MonsterStand), BehitBackOff (read by MonsterBehit).
     static List<AnimatorState> MonsterStates(Monster.MonsterType type)
     {
@@ -368,7 +369,8 @@ public static partial class Host
         if (!boss) states.Add(new AnimatorState("Behit", 0.3f, "Walk").Behaviour(new MonsterBehit()));
         if (freezes) states.Add(new AnimatorState("FrozenStand").Behaviour(new MonsterFrozen()).When(a => a.GetBool("Frozen"), "Walk"));
         if (summoned) states.Add(new AnimatorState("Open", 0.8f, "Walk").Behaviour(new MonsterOpen()));
-        if (boss) states.Add(new AnimatorState("WalkBack", 0.5f, "Stand").Behaviour(new MonsterBack()));
+        if (boss) states.Add(new AnimatorState("WalkBack", 0.5f, "WalkFront").Behaviour(new MonsterBack()));
+        if (boss) states.Add(new AnimatorState("WalkFront", 0.5f, "Stand").Behaviour(walk.behaviours[0]));
         foreach (AnimatorState s in states.Where(s => s.name != "Die")) s.transitions.Insert(0, new KeyValuePair<Func<Animator, bool>, string>(dead, "Die"));
         if (freezes) { walk.When(frozen, "FrozenStand"); stand.When(frozen, "FrozenStand"); }
         if (summoned) walk.When(a => stop(a) && a.GetBool("Open"), "Open");

@@ -147,6 +147,13 @@ public class GameTests
         for (int i = 0; i < 40 && first != null; i++) Host.Run(0.5f);
         Assert.True(first == null, "the summoned monster never reached the ship");
         Assert.True(Hp < hp);
+        // It steps back and forward again after its attacks, its body on the screen where a finger reaches it.
+        BoxCollider body = boss.GetComponent<BoxCollider>();
+        for (int i = 0; i < 40; i++)
+        {
+            Host.Run(1);
+            Assert.InRange(Camera.main.WorldToScreenPoint(boss.transform.position + body.center - body.size / 2).x, 0, 1280);
+        }
     }
 
     [Fact]
