@@ -347,9 +347,9 @@ public static partial class Host
     }
 
     // A monster's controller, from the parameters the code sets: WalkSpeed (0 = stop, 999 = frozen), Hp, Open (a
-    // summoned monster not yet opened), Back (the boss steps back after an attack, then forward
-    // again with its Walk behaviour), Frozen (true = thawed),
-    // AttackInterval (read by MonsterStand), BehitBackOff (read by MonsterBehit).
+    // summoned monster not yet opened), Back (the boss steps back after an attack, then forward as far with its
+    // Walk state's behaviour), Frozen (true = thawed), AttackInterval (read by MonsterStand), BehitBackOff (read by
+    // MonsterBehit).
     static List<AnimatorState> MonsterStates(Monster.MonsterType type)
     {
         bool boss = type == Monster.MonsterType.long_Summon, fly = type == Monster.MonsterType.Fly_Attack;
