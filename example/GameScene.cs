@@ -142,8 +142,11 @@ public static partial class Host
         Slots(stars, win, "CoinText=WinCoins DemText TalkFrame");
         stars.TalkFrame.SetActive(false);
         Slots(stars, stars.TalkFrame.transform, "mTalk mTalk1");
-        MakeButton("Restart", res, logic.OnClickGameReStart);
-        MakeButton("Back", res, result.OnClickGameReturnToMenu);
+        foreach (Transform panel in new[] { win, lose })
+        {
+            MakeButton("Restart", panel, logic.OnClickGameReStart);
+            MakeButton("Back", panel, result.OnClickGameReturnToMenu);
+        }
 
         MakeDiaLog(r);
         GameReadout readout = Make<GameReadout>("Readout", r);

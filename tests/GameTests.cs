@@ -304,6 +304,7 @@ public class GameTests
     {
         Play(1, quiet: false);
         Win();
+        Assert.False(Host.Click("Back"));
         Host.Run(10);
         Assert.True(Shown("WinReward") && Shown("Star3"));
         Assert.Equal((3, 2, true), (GlobalData.GetLevelStars(1), GlobalData.GetWorldMapPos(), GlobalData.GetLevelPassedTag(1)));
@@ -317,6 +318,9 @@ public class GameTests
         Assert.True(Shown("LoseReward") && !Shown("WinReward"));
         Assert.Equal("Mission Failed", GameObject.Find("mLoseText").GetComponent<Text>().text);
         Assert.Equal((3, coins), (GlobalData.GetLevelStars(1), GlobalData.GetCoin()));
+        Click("Back");
+        Host.Run(1);
+        Assert.Equal(("Menu", 1f), (Engine.mSceneName, Time.timeScale));
     }
 
     [Fact]
