@@ -102,8 +102,7 @@ public class WeaponMgr : MonoBehaviour
 			i--;
 			StartCoroutine (StarShipCD (i, time));
 		} 
-
-		if (i == 0) 
+		else if (i == 0) 
 		{
 			starShip [0].SetActive (false);
 			effectFlag =false;
@@ -436,10 +435,10 @@ public class WeaponMgr : MonoBehaviour
 
 		for(int i = 0; i < weaponList.Length; i++)
 		{
-			weaponList [i].attack = (int)(attackBuf[i] * num);
+			weaponList [i].attack = attackBuf[i] * num;
 		}
-		attackValue = (int)(attackBuf [3] * num);
-		grenade.attack = (int)(attackBuf [4] * num);
+		attackValue = attackBuf [3] * num;
+		grenade.attack = attackBuf [4] * num;
 		if (num <= 1) {
 			GS_Game.mInstance.player.OnHormoneActive (false);
 		} else if (num > 1) {

@@ -178,11 +178,15 @@ namespace UnityEngine
             return co;
         }
 
+        // An invoke runs unless CancelInvoke(name) came after it was asked for.
+        Dictionary<string, int> mCancels = new Dictionary<string, int>();
         public void Invoke(string methodName, float time)
         {
             MethodInfo m = Messages.Find(GetType(), methodName);
-            Engine.Later(time, () => { if (!mDestroyed && m != null) m.Invoke(this, null); });
+            int cancels = mCancels.GetValueOrDefault(methodName);
+            Engine.Later(time, () => { if (!mDestroyed && m != null && cancels == mCancels.GetValueOrDefault(methodName)) m.Invoke(this, null); });
         }
+        public void CancelInvoke(string methodName) { mCancels[methodName] = mCancels.GetValueOrDefault(methodName) + 1; }
     }
 
     // Finds the message methods (public or private) that a script declares, as Unity does by name.

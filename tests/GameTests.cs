@@ -246,7 +246,7 @@ public class GameTests
         Assert.True(Weapons.item1Prefab.activeSelf);
         Assert.Equal(item[0].mParam1, Weapons.item1Hp);
         Click("Hormone");
-        Assert.Equal((int)(Weapons.attackBuf[0] * item[1].mParam2), Weapons.weaponList[0].attack);
+        Assert.Equal(Weapons.attackBuf[0] * item[1].mParam2, Weapons.weaponList[0].attack);
         Click("Freeze");
         Assert.Equal(new[] { 0, 0, 0 }, Enumerable.Range(1, 3).Select(GlobalData.GetItemCount));
         float x = m.transform.parent.position.x;

@@ -1,5 +1,6 @@
 // B1-B6: the data, the save, the server config, the daily reward and the start screen, as the example runs them.
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 using UnityEngine;
 using UnityEngine.UI;
@@ -30,6 +31,41 @@ public class StartTests
         Assert.Equal("FirstRun", line.mEventName);
         Assert.Equal(2, (int)line.mEventTriggerNum);
         Assert.Equal(0, (int)data.diaLogDataMap[3].mEventTriggerNum);
+    }
+
+    [Fact]
+    public void AMissingTableConvertsEmptyAndTheOthersStillConvert()
+    {
+        TestGame.Restart();
+        string dir = Directory.CreateTempSubdirectory("alienplanet-").FullName;
+        foreach (string f in Directory.GetFiles("Assets/_UpdateAssets/Xml", "*.xml", SearchOption.AllDirectories).Where(f => !f.EndsWith("Level.xml")))
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dir, f)));
+            File.Copy(f, Path.Combine(dir, f));
+        }
+        Directory.CreateDirectory(Path.Combine(dir, "Assets/Resources/Xml"));
+        Directory.SetCurrentDirectory(dir);
+        Assert.True(Host.Convert());
+        Assert.True(File.Exists("Assets/Resources/Xml/Level.bytes"));
+        Assert.True(File.Exists("Assets/Resources/Xml/Item.bytes"));
+    }
+
+    [Fact]
+    public void AMissingBinLeavesItsTableEmptyAndTheOthersLoad()
+    {
+        Host.EnterProjectRoot();
+        string dir = Directory.CreateTempSubdirectory("alienplanet-").FullName + "/";
+        Directory.CreateDirectory(dir + "Xml");
+        foreach (string f in Directory.GetFiles("Assets/Resources/Xml").Where(f => !f.EndsWith("Level.bytes")))
+            File.Copy(f, dir + "Xml/" + Path.GetFileName(f));
+        Resources.mRoot = dir;
+        try
+        {
+            TestGame.Start();
+            Assert.Empty(StaticDataMgr.mInstance.levelDataMap);
+            Assert.Equal(StaticDataMgr.mInstance.diaLogDataMap[1].mContentEN, GameObject.Find("mTalkContent").GetComponent<Text>().text);
+        }
+        finally { Resources.mRoot = "Assets/Resources/"; }
     }
 
     [Fact]

@@ -39,7 +39,7 @@ public class XmlDataReader : MonoBehaviour
 		nsmgr = new XmlNamespaceManager(doc.NameTable);
 		nsmgr.AddNamespace("default", "urn:schemas-microsoft-com:office:spreadsheet");		
 		sheets = doc.SelectNodes("//default:Workbook/default:Worksheet", nsmgr);
-		if (xSheetName.Length > 1)
+		if (xSheetName.Length > 0)
 		{
 			for (int i = 0; i < sheets.Count; ++i)
 			{
@@ -54,12 +54,12 @@ public class XmlDataReader : MonoBehaviour
 				}
 			}
 		}
-		else
+		else if (sheets.Count > 0)
 		{
 			rows = sheets[0].SelectNodes("default:Table/default:Row", nsmgr);
 		}
 		
-		rowCount = rows.Count - 2;
+		rowCount = rows == null ? 0 : rows.Count - 2;
 		if( rowCount <= 0 ) Debug.LogWarning("No data or reading error for:" + filename);
 	}
 	
@@ -68,6 +68,7 @@ public class XmlDataReader : MonoBehaviour
 		rowCount = 0;
 		mCurRow = 0;
 		doc = null;
+		rows = null;
 	}
 	
 	public bool FillObject( BaseDataObject obj )

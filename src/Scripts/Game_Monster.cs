@@ -119,7 +119,7 @@ public class Monster : MonoBehaviour
 
 		mAttackTime = Random.Range (1.5f,1.6f);
 		mAttackTimeSum = Random.Range (4.93f, 6.3f);
-        mAttackNum = (int)(Random.Range(2, 3));
+        mAttackNum = (int)(Random.Range(2, 4));
     }
 
     //开关特效

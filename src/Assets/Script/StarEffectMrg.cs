@@ -87,7 +87,7 @@ public class StarEffectMrg : MonoBehaviour
             {
                 GetCoin = GameLogic.sCurLevelData.mCoinAwards;
             }
-            left = GetCoin / 50;
+            left = Mathf.Max(1, GetCoin / 50);
             GlobalData.AddCoin(GetCoin);
 
             Invoke("StarEffectShow", 1.45f);

@@ -39,7 +39,7 @@ public class StartMgr : MonoBehaviour
         int tagYear = TimeMgr.mInstance.mTime.Year;
         int tagMonth = TimeMgr.mInstance.mTime.Month;
         int tagDay = TimeMgr.mInstance.mTime.Day;
-        if (!GlobalData.GetCurDayRewardTag(tagYear.ToString() + tagMonth.ToString() + tagDay.ToString()))
+        if (!GlobalData.GetCurDayRewardTag(tagYear.ToString() + tagMonth.ToString("00") + tagDay.ToString("00")))
         {
             SceneManager.LoadScene("DiaLogScenes");
         }

@@ -23,6 +23,7 @@ public class TipsShow : MonoBehaviour
     public void ShowTip(string str)
     {
         StartCoroutine(ShowTipString(str));
+        CancelInvoke("TipUnActive");
         Invoke("TipUnActive", 1.0f);
     }
 

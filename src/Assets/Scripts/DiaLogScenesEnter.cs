@@ -75,7 +75,7 @@ public class DiaLogScenesEnter : MonoBehaviour {
 		int tagYear = TimeMgr.mInstance.mTime.Year;
 		int tagMonth = TimeMgr.mInstance.mTime.Month;
 		int tagDay = TimeMgr.mInstance.mTime.Day;
-		GlobalData.SetCurDayRewardTag (tagYear.ToString () + tagMonth.ToString () + tagDay.ToString ());
+		GlobalData.SetCurDayRewardTag (tagYear.ToString () + tagMonth.ToString ("00") + tagDay.ToString ("00"));
 		GlobalData.AddCoin (StaticDataMgr.mInstance.rewardDataMap [GlobalData.GetDayRewardCnt () % 3 + 1].mRewardCnt);
 		GlobalData.SetDayRewardCnt ();
 		OnShowEveryDayReward ();
@@ -83,7 +83,7 @@ public class DiaLogScenesEnter : MonoBehaviour {
 		mGoNextButton.SetActive (true);
 
 		SoundEffectMgr.mInstance.OnPlaySoundEffect ("ButtonClick1");
-		if (GlobalData.GetDayRewardCnt () % 3 + 1 != 3) {
+		if (GlobalData.GetDayRewardCnt () % 3 != 0) {
 			OnPlaySound ("Reward1");
 		} else {
 			OnPlaySound ("Reward2");

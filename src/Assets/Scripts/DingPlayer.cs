@@ -13,7 +13,7 @@ public class DingPlayer : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
-		if (gameObject.GetComponent<AudioSource> () == null) {
+		if (audioSources [0] == null) {
 			audioSources [0] = gameObject.AddComponent<AudioSource> ();
 			audioSources [0].playOnAwake = false;
 			audioSources [0].loop = false;

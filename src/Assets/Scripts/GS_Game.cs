@@ -439,14 +439,14 @@ public class GS_Game : MonoBehaviour
 		{
 		if (createPlayerPos.childCount>0) {
 			for (int i = 0; i < createPlayerPos.childCount; i++) {
-				Destroy(createPlayerPos.GetChild(i));
+				Destroy(createPlayerPos.GetChild(i).gameObject);
 			}
 		}
 				//获取当前数据
 				PlayerData playerData = GlobalData.GetCurSelectPlayerData ();
 				GameLogic.mInstance.curPlayerData = playerData;
-		playerHP = playerData.mHp/3;
 		if (playerData != null) {
+			playerHP = playerData.mHp/3;
 						//把角色创建到position坐标点上
 			GameObject obj = (object)H.GetResource (playerData.mResName,"PlayerPrefab") as GameObject;
 			playerObj = (GameObject)Instantiate(obj);

@@ -181,6 +181,8 @@ public class Weapon : MonoBehaviour
         if (bindWeaponInHand != null)//是否已有武器在手中 
         {
             Destroy(bindWeaponInHand.gameObject);
+            if (bindWeaponInHand.secondGun != null)
+                Destroy(bindWeaponInHand.secondGun);
         }
 
         //加载手中的物体   

@@ -447,10 +447,10 @@ public class MenuState_Main : BaseState
             mSpecialPassed[i].GetComponent<LevelChosed>().levelLock.gameObject.SetActive(false);
             mSpecialPassed[i].GetComponent<Button>().interactable = true;
             GameObject starsRoot = GameObject.Instantiate(mStarsRoot);
-            starsRoot.transform.SetParent(chosedPassed[i].transform);
+            starsRoot.transform.SetParent(mSpecialPassed[i].transform);
             starsRoot.transform.localPosition = Vector3.zero;
             starsRoot.transform.localScale = new Vector3(1f, 1f, 1f);
-            starsRoot.GetComponent<LevelStarsShow>().DisPlayStars(GlobalData.GetLevelStars(i + 1));
+            starsRoot.GetComponent<LevelStarsShow>().DisPlayStars(GlobalData.GetLevelStars(1001 + i));
             starsRoot.SetActive(true);
         }
 
@@ -1093,7 +1093,7 @@ public class MenuState_Main : BaseState
         else if (weaponType == WeaponType.Grenade_Type)
         {
             int avlevel = (GlobalData.GetGrenadeFightLevel(weaponData.mID) + GlobalData.GetGrenadeRadiusLevel(weaponData.mID)
-                + GlobalData.GetGrenadeCDLevel(weaponData.mID)) / 2;
+                + GlobalData.GetGrenadeCDLevel(weaponData.mID)) / 3;
 
             if (avlevel <= 9)
             {
@@ -1915,6 +1915,7 @@ public class MenuState_Main : BaseState
                         {
 
                             bulletAddCnt += weaponDataBuf.mClipVolume;
+                            bulletAddCnt = Mathf.Min(bulletAddCnt, weaponDataBuf.mMaxClipCount * weaponDataBuf.mClipVolume);
                             GlobalData.SetWeaponBulletCnt(weaponCurIDS, bulletAddCnt);
                         }
                     }

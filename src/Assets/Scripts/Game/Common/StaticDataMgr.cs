@@ -35,7 +35,7 @@ public class StaticDataMgr : MonoBehaviour
     private int dataTotalLine = 0;  // total data number, readed from TotalDataLine.bytes
     private int dataReadLine = 0;   // already readed data number
 
-    private int xmlFileCount = 2;   // xml file counter
+    private int xmlFileCount = 10;   // xml file counter
 
     public enum mPlatformType { IOS, TapTap };
     public mPlatformType platform = mPlatformType.TapTap;
@@ -240,7 +240,7 @@ public class StaticDataMgr : MonoBehaviour
 
         Debug.LogError("Error to open file :Assets/Resources/Xml/" + filename);
 
-        return null;
+        return new MemoryStream();
     }
 
     /// <summary>
