@@ -58,16 +58,16 @@ public class StrMgr : MonoBehaviour
 		}
 	}	
 	
-	public static string Get(int strtype)
+	public static string Get(int strID)
 	{
-		if(S.ContainsKey(strtype))
+		if(S.ContainsKey(strID))
 		{
 			switch (StrMgr.language)
 			{
 			case ELanType.ELT_CN:
-				return S[strtype].mStr_cn;
+				return S[strID].mStr_cn;
 			case ELanType.ELT_EN:
-				return S[strtype].mStr_en;
+				return S[strID].mStr_en;
 			}
 		}
 		return string.Empty;

@@ -100,10 +100,10 @@ public class StaticDataMgr : MonoBehaviour
         mLoadPercent = 0.0f;
         if (!forToolMode)
         {
-            TextAsset absGo = Resources.Load("Xml/TotalDataLine") as TextAsset;
-            if (null != absGo)
+            TextAsset dataAsset = Resources.Load("Xml/TotalDataLine") as TextAsset;
+            if (null != dataAsset)
             {
-                BinaryReader br = new BinaryReader(new MemoryStream(absGo.bytes));
+                BinaryReader br = new BinaryReader(new MemoryStream(dataAsset.bytes));
                 dataTotalLine = Mathf.Max(1, br.ReadInt32());
             }
             else
@@ -232,10 +232,10 @@ public class StaticDataMgr : MonoBehaviour
     Stream OpenBinDataFile(string filename)
     {
         string name = filename.Remove(filename.IndexOf("."));
-        TextAsset absGo = Resources.Load("Xml/" + name) as TextAsset;
-        if (null != absGo)
+        TextAsset dataAsset = Resources.Load("Xml/" + name) as TextAsset;
+        if (null != dataAsset)
         {
-            return FileDes.DecryptDataToStream(absGo.bytes);
+            return FileDes.DecryptDataToStream(dataAsset.bytes);
         }
 
         Debug.LogError("Error to open file :Assets/Resources/Xml/" + filename);
@@ -1359,9 +1359,9 @@ public class StaticDataMgr : MonoBehaviour
         mLoadPercent = 1.0f;
 
         fs = new FileStream("Assets/Resources/Xml/TotalDataLine.bytes", FileMode.OpenOrCreate, FileAccess.Write);
-        BinaryWriter br = new BinaryWriter(fs);
-        br.Write(dataTotalLine);
-        br.Close();
+        bw = new BinaryWriter(fs);
+        bw.Write(dataTotalLine);
+        bw.Close();
 
         Debug.Log("ConverDataDone");
 
