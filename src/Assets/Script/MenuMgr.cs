@@ -66,10 +66,10 @@ public class MenuMgr : MonoBehaviour
     {
         mStateMachine.OnButtonClicked(param);
     }
-    public void OnSelectLevel(int num)
+    public void OnSelectLevel(int levelID)
     {
-        stateMain.OnSelectLevel(num);
-        GlobalData.SetCurLevelID(num);
+        stateMain.OnSelectLevel(levelID);
+        GlobalData.SetCurLevelID(levelID);
         SoundEffectMgr.mInstance.OnPlaySoundEffect("ButtonClick");
     }
     public void UpdateMoney(string param = "")

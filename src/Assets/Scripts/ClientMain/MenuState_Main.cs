@@ -376,11 +376,11 @@ public class MenuState_Main : BaseState
             mButtonLists.Add(weaponIcon.gameObject);
         }
 
-        foreach(GameObject mButtonList in mButtonLists)
+        foreach(GameObject button in mButtonLists)
         {
-            EventTriggerListener.GetListener(mButtonList).OnClick = OnClick;
-            EventTriggerListener.GetListener(mButtonList).OnClickDown = OnClickDown;
-            EventTriggerListener.GetListener(mButtonList).OnClickUp = OnClickUp;
+            EventTriggerListener.GetListener(button).OnClick = OnClick;
+            EventTriggerListener.GetListener(button).OnClickDown = OnClickDown;
+            EventTriggerListener.GetListener(button).OnClickUp = OnClickUp;
         }
         EventTriggerListener.GetListener(gunChargePower.transform.GetChild(3).gameObject).OnClick = OnClick;
         EventTriggerListener.GetListener(gunChargePower.transform.GetChild(3).gameObject).OnClickDown = OnClickDown;
@@ -389,7 +389,7 @@ public class MenuState_Main : BaseState
 
     public void OnLoadWorldMap()
     {
-        int LevelData = GlobalData.GetWorldMapPos();
+        int worldMapPos = GlobalData.GetWorldMapPos();
         for (int i = 0; i < GlobalData.GetWorldMapPos(); i++)
         {
             chosedPassed[i].GetComponent<LevelChosed>().levelLock.gameObject.SetActive(false);
@@ -422,7 +422,7 @@ public class MenuState_Main : BaseState
         shipTag.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, -30));
         shipTag.SetActive(true);
 
-        switch (StaticDataMgr.mInstance.levelDataMap[LevelData].mSpecialPassed) 
+        switch (StaticDataMgr.mInstance.levelDataMap[worldMapPos].mSpecialPassed) 
         {
             case 1001:
                 MgrSpecialPassed(1);
@@ -440,9 +440,9 @@ public class MenuState_Main : BaseState
 
     }
 
-    private void MgrSpecialPassed(int num)
+    private void MgrSpecialPassed(int unlockedCount)
     {
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < unlockedCount; i++)
         {
             mSpecialPassed[i].GetComponent<LevelChosed>().levelLock.gameObject.SetActive(false);
             mSpecialPassed[i].GetComponent<Button>().interactable = true;
@@ -454,7 +454,7 @@ public class MenuState_Main : BaseState
             starsRoot.SetActive(true);
         }
 
-        for (int i = num; i < mSpecialPassed.Length; i++)
+        for (int i = unlockedCount; i < mSpecialPassed.Length; i++)
         {
             mSpecialPassed[i].GetComponent<LevelChosed>().levelLock.gameObject.SetActive(true);
             mSpecialPassed[i].GetComponent<Button>().interactable = false;
@@ -638,14 +638,14 @@ public class MenuState_Main : BaseState
 
         if (!weaponLevelUp.activeSelf)
         {
-            foreach (GameObject mButtonList in mButtonLists)
+            foreach (GameObject button in mButtonLists)
             {
-                if (go.name == mButtonList.name)
+                if (go.name == button.name)
                 {
                     isPointDown = true;
                     mTime = 0f;
                 }
-                else { mButtonList.GetComponent<Button>().enabled = false; }
+                else { button.GetComponent<Button>().enabled = false; }
             }
         }
         else if(gunObj.activeSelf)
@@ -714,29 +714,29 @@ public class MenuState_Main : BaseState
 
     private int OnClickWeaponIconAddBullent(int WeaponID)
     {
-        WeaponData WeaponDataBuf = StaticDataMgr.mInstance.weaponDataMap[WeaponID];
-        weaponDataBuf = WeaponDataBuf;
+        WeaponData weaponData = StaticDataMgr.mInstance.weaponDataMap[WeaponID];
+        weaponDataBuf = weaponData;
 
-        int _tmp = 0;
-        if(ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(WeaponDataBuf.mResName, GlobalData.GetWorldMapPos()) == 0)
+        int locked = 0;
+        if(ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(weaponData.mResName, GlobalData.GetWorldMapPos()) == 0)
         {
-            _tmp = 1;
+            locked = 1;
         }
 
-        if (_tmp != 0)
+        if (locked != 0)
         {
             EventMgr.FireEvent("OnShowTip", StrMgr.Get(110));
             return 0;
         }
 
-        int Count = GlobalData.GetWeaponBulletCnt(WeaponDataBuf.mID);
+        int Count = GlobalData.GetWeaponBulletCnt(weaponData.mID);
         if (weaponDataBuf.mMaxClipCount == 999)
         {
             if(GlobalData.SpendCoin(weaponDataBuf.mClipPrice))
             {
                 Count += weaponDataBuf.mClipVolume;
                 Count=Mathf.Min(Count, 999);
-                GlobalData.SetWeaponBulletCnt(WeaponDataBuf.mID, Count);
+                GlobalData.SetWeaponBulletCnt(weaponData.mID, Count);
             }
         }
         else
@@ -746,7 +746,7 @@ public class MenuState_Main : BaseState
                 / (float)weaponDataBuf.mClipVolume) * weaponDataBuf.mClipPrice)))
             {
                 Count += Mathf.Min(weaponDataBuf.mClipVolume, (weaponDataBuf.mMaxClipCount * weaponDataBuf.mClipVolume - Count));
-                GlobalData.SetWeaponBulletCnt(WeaponDataBuf.mID, Count);
+                GlobalData.SetWeaponBulletCnt(weaponData.mID, Count);
             }
         }
         return Count;
@@ -761,15 +761,15 @@ public class MenuState_Main : BaseState
             GlobalData.CountCoin(StaticDataMgr.mInstance.weaponDataMap[mGrenaderID].mLevelUpCost[GlobalData.GetGrenadeRadiusLevel(mGrenaderID)])
             )
         {
-            int tag1 = 0;
+            int locked = 0;
             if(ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(StaticDataMgr.mInstance.weaponDataMap[mGrenaderID].mResName, GlobalData.GetWorldMapPos()) == 0)
             {
-                tag1 = 1;
+                locked = 1;
             }
 
-            weaponUpTagList[0].SetActive(tag1 == 0);
+            weaponUpTagList[0].SetActive(locked == 0);
             weaponUpTagList[0].transform.parent.gameObject.GetComponent<MenuWeaponIcon>().levelInfo.gameObject.SetActive
-                (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(StaticDataMgr.mInstance.weaponDataMap[mGrenaderID].mResName, GlobalData.GetWorldMapPos()) == 0 ? true : false);
+                (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(StaticDataMgr.mInstance.weaponDataMap[mGrenaderID].mResName, GlobalData.GetWorldMapPos()) == 0);
         }
         else
         {
@@ -784,15 +784,15 @@ public class MenuState_Main : BaseState
             GlobalData.CountCoin(StaticDataMgr.mInstance.weaponDataMap[mShipID].mLevelUpCost[GlobalData.GetShipPowerLevel(mShipID)])
             )
         {
-            int tag1 = 0;
+            int locked = 0;
             if(ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(StaticDataMgr.mInstance.weaponDataMap[mShipID].mResName, GlobalData.GetWorldMapPos()) == 0)
             {
-                tag1 = 1;
+                locked = 1;
             }
 
-            weaponUpTagList[1].SetActive(tag1 == 0);
+            weaponUpTagList[1].SetActive(locked == 0);
             weaponUpTagList[1].transform.parent.gameObject.GetComponent<MenuWeaponIcon>().levelInfo.gameObject.SetActive
-                (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(StaticDataMgr.mInstance.weaponDataMap[mShipID].mResName, GlobalData.GetWorldMapPos()) == 0 ? true : false);
+                (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(StaticDataMgr.mInstance.weaponDataMap[mShipID].mResName, GlobalData.GetWorldMapPos()) == 0);
         }
         else
         {
@@ -802,7 +802,6 @@ public class MenuState_Main : BaseState
 
         for (int i = 0; i < mWeaponID.Length; i++)
         {
-            int num = GlobalData.GetWeaponSheetLevel(mWeaponID[i]);
             if(GlobalData.GetWeaponLevel(mWeaponID[i]) <= 9 &&
                 GlobalData.CountCoin(StaticDataMgr.mInstance.weaponDataMap[mWeaponID[i]].mLevelUpCost[GlobalData.GetWeaponLevel(mWeaponID[i])])
                 ||
@@ -813,14 +812,14 @@ public class MenuState_Main : BaseState
                 GlobalData.CountCoin(StaticDataMgr.mInstance.weaponDataMap[mWeaponID[i]].mLevelUpCost[GlobalData.GetWeaponPowerLevel(mWeaponID[i])])
                 )
             {
-                int tag1 = 0;
+                int locked = 0;
                 if (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(StaticDataMgr.mInstance.weaponDataMap[mWeaponID[i]].mResName, GlobalData.GetWorldMapPos()) == 0)
                 {
-                    tag1 = 1;
+                    locked = 1;
                 }
-                weaponUpTagList[i + 2].SetActive(tag1 == 0);
+                weaponUpTagList[i + 2].SetActive(locked == 0);
                 weaponUpTagList[i + 2].transform.parent.gameObject.GetComponent<MenuWeaponIcon>().levelInfo.gameObject.SetActive
-                    (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(StaticDataMgr.mInstance.weaponDataMap[mWeaponID[i]].mResName, GlobalData.GetWorldMapPos()) == 0 ? true : false);
+                    (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(StaticDataMgr.mInstance.weaponDataMap[mWeaponID[i]].mResName, GlobalData.GetWorldMapPos()) == 0);
             }
             else
             {
@@ -934,11 +933,11 @@ public class MenuState_Main : BaseState
         {
             return;
         }
-        if (weaponID >= 501 && weaponID <= 550)
+        if (weaponID >= GlobalData.GRENADE_ID_START && weaponID <= GlobalData.GRENADE_ID_END)
         {
             weaponType = WeaponType.Grenade_Type;
         }
-        else if (weaponID >= 1001 && weaponID <= 1050)
+        else if (weaponID >= GlobalData.SHIP_ID_START && weaponID <= GlobalData.SHIP_ID_END)
         {
             weaponType = WeaponType.Starship_Type;
         }
@@ -1023,11 +1022,11 @@ public class MenuState_Main : BaseState
         {
             return;
         }
-        if (weaponID >= 501 && weaponID <= 550)
+        if (weaponID >= GlobalData.GRENADE_ID_START && weaponID <= GlobalData.GRENADE_ID_END)
         {
             weaponType = WeaponType.Grenade_Type;
         }
-        else if (weaponID >= 1001 && weaponID <= 1050)
+        else if (weaponID >= GlobalData.SHIP_ID_START && weaponID <= GlobalData.SHIP_ID_END)
         {
             weaponType = WeaponType.Starship_Type;
         }
@@ -1343,14 +1342,14 @@ public class MenuState_Main : BaseState
         }
     }
 
-    private bool GetWeaponListBulletCnt()
+    private bool IsWeaponListBulletFull()
     {
-        int[] ss = GlobalData.GetSelectWeapon(MenuMgr.mCurShowPlayerID);
-        foreach(int s in ss)
+        int[] selectedWeapons = GlobalData.GetSelectWeapon(MenuMgr.mCurShowPlayerID);
+        foreach(int weaponID in selectedWeapons)
         {
-            if (s != 0 && s != mGrenaderID && s != mShipID 
-                && StaticDataMgr.mInstance.weaponDataMap[s].mMaxClipCount != 999 
-                && StaticDataMgr.mInstance.weaponDataMap[s].mClipVolume * StaticDataMgr.mInstance.weaponDataMap[s].mMaxClipCount>GlobalData.GetWeaponBulletCnt(s))
+            if (weaponID != 0 && weaponID != mGrenaderID && weaponID != mShipID 
+                && StaticDataMgr.mInstance.weaponDataMap[weaponID].mMaxClipCount != 999 
+                && StaticDataMgr.mInstance.weaponDataMap[weaponID].mClipVolume * StaticDataMgr.mInstance.weaponDataMap[weaponID].mMaxClipCount>GlobalData.GetWeaponBulletCnt(weaponID))
             {
                 return false;
             }
@@ -1365,7 +1364,7 @@ public class MenuState_Main : BaseState
             EventMgr.FireEvent("OnShowTip", StrMgr.Get(87));
             return;
         }
-        if (!GlobalData.GetSetTipTag(115) && !GetWeaponListBulletCnt())
+        if (!GlobalData.GetSetTipTag(115) && !IsWeaponListBulletFull())
         {
             EventMgr.FireEvent("OnShowTip", StrMgr.Get(115));
             GlobalData.SetTipTag(115, true);
@@ -1407,18 +1406,18 @@ public class MenuState_Main : BaseState
     {
         OnGetPlayerData();
         mUnLockWeaponName.Clear();
-        if (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(StaticDataMgr.mInstance.weaponDataMap[playerDataBuf.mStarshipID].mResName, GlobalData.GetWorldMapPos()) == 1 ? true : false)
+        if (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(StaticDataMgr.mInstance.weaponDataMap[playerDataBuf.mStarshipID].mResName, GlobalData.GetWorldMapPos()) == 1)
         {
             mUnLockWeaponName.Add(StaticDataMgr.mInstance.weaponDataMap[playerDataBuf.mStarshipID]);
         }
-        if (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(StaticDataMgr.mInstance.weaponDataMap[playerDataBuf.mGrenadeID].mResName, GlobalData.GetWorldMapPos()) == 1 ? true : false)
+        if (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(StaticDataMgr.mInstance.weaponDataMap[playerDataBuf.mGrenadeID].mResName, GlobalData.GetWorldMapPos()) == 1)
         {
             mUnLockWeaponName.Add(StaticDataMgr.mInstance.weaponDataMap[playerDataBuf.mGrenadeID]);
         }
-        foreach (int mUpWeapon in playerDataBuf.mUseWeapon)
+        foreach (int weaponID in playerDataBuf.mUseWeapon)
         {
-            if(ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(StaticDataMgr.mInstance.weaponDataMap[mUpWeapon].mResName, GlobalData.GetWorldMapPos()) == 1 ? true : false)
-            mUnLockWeaponName.Add(StaticDataMgr.mInstance.weaponDataMap[mUpWeapon]);
+            if(ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(StaticDataMgr.mInstance.weaponDataMap[weaponID].mResName, GlobalData.GetWorldMapPos()) == 1)
+            mUnLockWeaponName.Add(StaticDataMgr.mInstance.weaponDataMap[weaponID]);
         }
     }
 
@@ -1614,12 +1613,12 @@ public class MenuState_Main : BaseState
                 weaponLevelChosed.gameObject.transform.GetChild(0).gameObject.SetActive(true);
             }
 
-            int num = GlobalData.GetWeaponLevel(weaponCurIDS);
-            if (num < 10 && num >= 0)
+            int fightLevel = GlobalData.GetWeaponLevel(weaponCurIDS);
+            if (fightLevel < 10 && fightLevel >= 0)
             {
                 fightLevelUp.SetActive(true);
                 fightLevelMax.SetActive(false);
-                weaponFightCase.text = weaponDataBuf.mLevelUpCost[num].ToString();
+                weaponFightCase.text = weaponDataBuf.mLevelUpCost[fightLevel].ToString();
             }
             else
             {
@@ -1627,12 +1626,12 @@ public class MenuState_Main : BaseState
                 fightLevelMax.SetActive(true);
             }
 
-            int num2 = GlobalData.GetWeaponSheetLevel(weaponCurIDS);
-            if (num2 < 10 && num2 >= 0)
+            int sheetLevel = GlobalData.GetWeaponSheetLevel(weaponCurIDS);
+            if (sheetLevel < 10 && sheetLevel >= 0)
             {
                 sheetLevelUp.SetActive(true);
                 sheetLevelMax.SetActive(false);
-                weaponSheetCase.text = weaponDataBuf.mLevelUpCost[num2].ToString();
+                weaponSheetCase.text = weaponDataBuf.mLevelUpCost[sheetLevel].ToString();
             }
             else
             {
@@ -1640,12 +1639,12 @@ public class MenuState_Main : BaseState
                 sheetLevelMax.SetActive(true);
             }
 
-            int num3 = GlobalData.GetWeaponPowerLevel(weaponCurIDS);
-            if (num3 < 10 && num3 >= 0)
+            int powerLevel = GlobalData.GetWeaponPowerLevel(weaponCurIDS);
+            if (powerLevel < 10 && powerLevel >= 0)
             {
                 powerLevelUp.SetActive(true);
                 powerLevelMax.SetActive(false);
-                weaponPowerCase.text = weaponDataBuf.mLevelUpCost[num3].ToString();
+                weaponPowerCase.text = weaponDataBuf.mLevelUpCost[powerLevel].ToString();
             }
             else
             {
@@ -1662,27 +1661,27 @@ public class MenuState_Main : BaseState
 
             weaponPower.SetActive(true);
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < fightLevel; i++)
             {
                 weaponFightStar[i].sprite = starValueSprite[0];
             }
-            for (int i = num; i < 10; i++)
+            for (int i = fightLevel; i < 10; i++)
             {
                 weaponFightStar[i].sprite = starValueSprite[1];
             }
-            for (int i = 0; i < num2; i++)
+            for (int i = 0; i < sheetLevel; i++)
             {
                 weaponSheetStar[i].sprite = starValueSprite[0];
             }
-            for (int i = num2; i < 10; i++)
+            for (int i = sheetLevel; i < 10; i++)
             {
                 weaponSheetStar[i].sprite = starValueSprite[1];
             }
-            for (int i = 0; i < num3; i++)
+            for (int i = 0; i < powerLevel; i++)
             {
                 weaponPowerStar[i].sprite = starValueSprite[0];
             }
-            for (int i = num3; i < 10; i++)
+            for (int i = powerLevel; i < 10; i++)
             {
                 weaponPowerStar[i].sprite = starValueSprite[1];
             }
@@ -1722,12 +1721,12 @@ public class MenuState_Main : BaseState
                 weaponLevelChosed.gameObject.transform.GetChild(0).gameObject.SetActive(true);
             }
 
-            int num = GlobalData.GetGrenadeFightLevel(weaponCurIDS);
-            if (num < 10 && num >= 0)
+            int fightLevel = GlobalData.GetGrenadeFightLevel(weaponCurIDS);
+            if (fightLevel < 10 && fightLevel >= 0)
             {
                 fightLevelUp.SetActive(true);
                 fightLevelMax.SetActive(false);
-                weaponFightCase.text = weaponDataBuf.mLevelUpCost[num].ToString();
+                weaponFightCase.text = weaponDataBuf.mLevelUpCost[fightLevel].ToString();
             }
             else
             {
@@ -1735,12 +1734,12 @@ public class MenuState_Main : BaseState
                 fightLevelMax.SetActive(true);
             }
 
-            int num2 = GlobalData.GetGrenadeRadiusLevel(weaponCurIDS);
-            if (num2 < 10 && num2 >= 0)
+            int radiusLevel = GlobalData.GetGrenadeRadiusLevel(weaponCurIDS);
+            if (radiusLevel < 10 && radiusLevel >= 0)
             {
                 sheetLevelUp.SetActive(true);
                 sheetLevelMax.SetActive(false);
-                weaponSheetCase.text = weaponDataBuf.mLevelUpCost[num2].ToString();
+                weaponSheetCase.text = weaponDataBuf.mLevelUpCost[radiusLevel].ToString();
             }
             else
             {
@@ -1748,7 +1747,7 @@ public class MenuState_Main : BaseState
                 sheetLevelMax.SetActive(true);
             }
 
-            int num3 = GlobalData.GetGrenadeCDLevel(weaponCurIDS);
+            int cdLevel = GlobalData.GetGrenadeCDLevel(weaponCurIDS);
             weaponPower.SetActive(false);
             powerLevelUp.SetActive(false);
             powerLevelMax.SetActive(false);
@@ -1757,27 +1756,27 @@ public class MenuState_Main : BaseState
             weaponSheet.SetActive(true);
             weaponSheetType.text = StrMgr.Get(102);
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < fightLevel; i++)
             {
                 weaponFightStar[i].sprite = starValueSprite[0];
             }
-            for (int i = num; i < 10; i++)
+            for (int i = fightLevel; i < 10; i++)
             {
                 weaponFightStar[i].sprite = starValueSprite[1];
             }
-            for (int i = 0; i < num2; i++)
+            for (int i = 0; i < radiusLevel; i++)
             {
                 weaponSheetStar[i].sprite = starValueSprite[0];
             }
-            for (int i = num2; i < 10; i++)
+            for (int i = radiusLevel; i < 10; i++)
             {
                 weaponSheetStar[i].sprite = starValueSprite[1];
             }
-            for (int i = 0; i < num3; i++)
+            for (int i = 0; i < cdLevel; i++)
             {
                 weaponPowerStar[i].sprite = starValueSprite[0];
             }
-            for (int i = num3; i < 10; i++)
+            for (int i = cdLevel; i < 10; i++)
             {
                 weaponPowerStar[i].sprite = starValueSprite[1];
             }
@@ -1816,12 +1815,12 @@ public class MenuState_Main : BaseState
                 shipLevelChosed.gameObject.transform.GetChild(0).gameObject.SetActive(true);
             }
 
-            int num = GlobalData.GetShipFightLevel(weaponCurIDS);
-            if (num < 10 && num >= 0)
+            int fightLevel = GlobalData.GetShipFightLevel(weaponCurIDS);
+            if (fightLevel < 10 && fightLevel >= 0)
             {
                 fightLevelUp.SetActive(true);
                 fightLevelMax.SetActive(false);
-                weaponFightCase.text = weaponDataBuf.mLevelUpCost[num].ToString();
+                weaponFightCase.text = weaponDataBuf.mLevelUpCost[fightLevel].ToString();
             }
             else
             {
@@ -1829,12 +1828,12 @@ public class MenuState_Main : BaseState
                 fightLevelMax.SetActive(true);
             }
 
-            int num2 = GlobalData.GetShipPowerLevel(weaponCurIDS);
-            if (num2 < 10 && num2 >= 0)
+            int powerLevel = GlobalData.GetShipPowerLevel(weaponCurIDS);
+            if (powerLevel < 10 && powerLevel >= 0)
             {
                 sheetLevelUp.SetActive(true);
                 sheetLevelMax.SetActive(false);
-                weaponSheetCase.text = weaponDataBuf.mLevelUpCost[num2].ToString();
+                weaponSheetCase.text = weaponDataBuf.mLevelUpCost[powerLevel].ToString();
             }
             else
             {
@@ -1849,19 +1848,19 @@ public class MenuState_Main : BaseState
             powerLevelMax.SetActive(false);
             powerLevelUp.SetActive(false);
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < fightLevel; i++)
             {
                 weaponFightStar[i].sprite = starValueSprite[0];
             }
-            for (int i = num; i < 10; i++)
+            for (int i = fightLevel; i < 10; i++)
             {
                 weaponFightStar[i].sprite = starValueSprite[1];
             }
-            for (int i = 0; i < num2; i++)
+            for (int i = 0; i < powerLevel; i++)
             {
                 weaponSheetStar[i].sprite = starValueSprite[0];
             }
-            for (int i = num2; i < 10; i++)
+            for (int i = powerLevel; i < 10; i++)
             {
                 weaponSheetStar[i].sprite = starValueSprite[1];
             }
@@ -2045,7 +2044,7 @@ public class MenuState_Main : BaseState
             }
         }
 
-        if(weaponCnt >= 3 && !isEquiped)
+        if(weaponCnt >= GlobalData.MaxSelectWeaponCnt && !isEquiped)
         {
             selectionSign.gameObject.SetActive(false);
         }
