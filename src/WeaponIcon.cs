@@ -34,12 +34,12 @@ public class WeaponIcon : MonoBehaviour {
 		
 		if (data.mMaxClipCount >= 999)
 		{
-			((Component)bulletCntText).gameObject.SetActive(false);
+			bulletCntText.gameObject.SetActive(false);
 			bulletCntTextMax.SetActive(true);
 		}
 		else
 		{
-			((Component)bulletCntText).gameObject.SetActive(true);
+			bulletCntText.gameObject.SetActive(true);
 			bulletCntTextMax.SetActive(false);
 		}
     }
@@ -51,7 +51,6 @@ public class WeaponIcon : MonoBehaviour {
 		WeaponData data			= StaticDataMgr.mInstance.weaponDataMap[grenadeID];
 		mWeaponData				= data;
 		
-		int grenadeLevel		= GlobalData.GetWeaponLevel( data.mID );
 		weaponImgMask.sprite	= H.GetResourceSprite( data.mResName, "WeaponIcon" );
 		
 		weaponImgMask.SetNativeSize();
@@ -64,7 +63,6 @@ public class WeaponIcon : MonoBehaviour {
 		WeaponData data			= StaticDataMgr.mInstance.weaponDataMap[shipID];
 		mWeaponData				= data;
 		
-		int grenadeLevel		= GlobalData.GetWeaponLevel( data.mID );
 		weaponImgMask.sprite	= H.GetResourceSprite( data.mResName, "WeaponIcon" );
 		
 		weaponImgMask.SetNativeSize();
@@ -83,7 +81,7 @@ public class WeaponIcon : MonoBehaviour {
 	
 	public void OnSelected()
 	{
-		((Component)weaponChosed).gameObject.SetActive(true);
+		weaponChosed.gameObject.SetActive(true);
 		weaponImgMask.SetNativeSize();
 		weaponImg.SetNativeSize();
 		
@@ -92,7 +90,7 @@ public class WeaponIcon : MonoBehaviour {
 	
 	public void OnUnselected()
 	{
-		((Component)weaponChosed).gameObject.SetActive(false);
+		weaponChosed.gameObject.SetActive(false);
 		weaponImgMask.SetNativeSize();
 		weaponImg.SetNativeSize();
 		

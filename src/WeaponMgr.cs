@@ -296,23 +296,23 @@ public class WeaponMgr : MonoBehaviour
 	
 	public bool CanSwitchToWeapon( int toIdx )
 	{
-		if( toIdx < 0 || toIdx >= 3 ) return false;
+		if( toIdx < 0 || toIdx >= GlobalData.MaxSelectWeaponCnt ) return false;
 		
 		return weaponList[toIdx].weaponDataLoaded;
 	}
 	
 	public void  SwitchWeapon(  int toIdx )
 	{
-		curPlayer.SwitchWeaponType(0);
+		curPlayer.SwitchWeaponType((int)Player.CurWeaponType.Weapon_Type);
 		
 		//change to other weapon or grenade
-		if( toIdx >= 0 && toIdx < 3 )
+		if( toIdx >= 0 && toIdx < GlobalData.MaxSelectWeaponCnt )
 		{
 			curWeaponIdx		= toIdx;
 		}
 		
 		//change selected weapon/grenade appearance
-		for( int i=0; i<3; ++i )
+		for( int i=0; i<GlobalData.MaxSelectWeaponCnt; ++i )
 		{
 			if( i == curWeaponIdx)
 			{
@@ -334,8 +334,8 @@ public class WeaponMgr : MonoBehaviour
 			return;
 			
 		//change weapon
-		curPlayer.SwitchWeaponType(1);
-		for( int i=0; i<3; ++i )
+		curPlayer.SwitchWeaponType((int)Player.CurWeaponType.Grenade_Type);
+		for( int i=0; i<GlobalData.MaxSelectWeaponCnt; ++i )
 		{
 			weaponList[i].Unselect();
 		}
@@ -427,7 +427,7 @@ public class WeaponMgr : MonoBehaviour
 		OnHormoneActive (1);
 	}
 
-	public void OnHormoneActive(float num)
+	public void OnHormoneActive(float attackScale)
 	{
 		//强制修复，有延迟问题,可能没玩家
 		if( curPlayer == null || GameLogic.mInstance.firstGameState != EGameState.EGS_Game )
@@ -435,13 +435,13 @@ public class WeaponMgr : MonoBehaviour
 
 		for(int i = 0; i < weaponList.Length; i++)
 		{
-			weaponList [i].attack = attackBuf[i] * num;
+			weaponList [i].attack = attackBuf[i] * attackScale;
 		}
-		attackValue = attackBuf [3] * num;
-		grenade.attack = attackBuf [4] * num;
-		if (num <= 1) {
+		attackValue = attackBuf [3] * attackScale;
+		grenade.attack = attackBuf [4] * attackScale;
+		if (attackScale <= 1) {
 			GS_Game.mInstance.player.OnHormoneActive (false);
-		} else if (num > 1) {
+		} else if (attackScale > 1) {
 			GS_Game.mInstance.player.OnHormoneActive (true);
 		}
 	}
@@ -479,7 +479,7 @@ public class WeaponMgr : MonoBehaviour
 						    && mon.GetComponentInChildren<Monster>().summonersState == Monster.SummonersState.Summoners_Walk)) 
 					{
 						Animator animator = mon.GetComponentInChildren<Animator> ();
-						float walk_ = animator.GetFloat ("WalkSpeed");
+						float walkSpeed = animator.GetFloat ("WalkSpeed");
 						animator.GetBehaviour<MonsterFrozen> ().firstEnter = true;
 						animator.SetFloat ("WalkSpeed", 999f);
 						animator.GetBehaviour<MonsterWalk> ().firstEnter = true;
@@ -487,7 +487,7 @@ public class WeaponMgr : MonoBehaviour
 						animator.CrossFade ("FrozenStand", 0.2f);
 						mon.GetComponent<Monster> ().mBrozenEffect.SetActive (true);
 						mon.GetComponent<Monster> ().mCanWalk = false;
-						StartCoroutine (MonsterFrozen (item3ContinueCD, walk_, animator));
+						StartCoroutine (MonsterFrozen (item3ContinueCD, walkSpeed, animator));
 
 					}
 				}

@@ -150,9 +150,9 @@ public class GameLogic : MonoBehaviour
 	}
 
 	//得到星级
-	public void GetStars(int num)
+	public void SetStars(int starCount)
 	{
-		stars = num;
+		stars = starCount;
 	}
 
 

@@ -213,10 +213,10 @@ public class GS_Game : MonoBehaviour
 	public bool isFinishedTalk = false;
 	
 	public void ShowFloafFont(Vector3 pos,float hurt){
-		GameObject temp = (GameObject)Instantiate(mFloatFont);
-		temp.transform.position = new Vector3(pos.x,pos.y,pos.z-0.001f);
-		temp.GetComponent<FloatFont> ().DisPlay ((int)hurt);
-		temp.SetActive (true);
+		GameObject floatFont = (GameObject)Instantiate(mFloatFont);
+		floatFont.transform.position = new Vector3(pos.x,pos.y,pos.z-0.001f);
+		floatFont.GetComponent<FloatFont> ().DisPlay ((int)hurt);
+		floatFont.SetActive (true);
 	}
 
 		void UpdateMonsterWave ()
@@ -315,30 +315,30 @@ public class GS_Game : MonoBehaviour
 						startPos.z = createMonsterPos_down.position.z + startPosDeltaZ * curMonsterLine + mMonsterCnt * 0.002f;
 					
 						//创建怪物预设体做为舞台中的一个元素
-						GameObject obj = H.GetResource(data.mResName,"MonsterPrefabs") as GameObject;
-						GameObject monster = (GameObject)Instantiate (obj);
+						GameObject monsterPrefab = H.GetResource(data.mResName,"MonsterPrefabs") as GameObject;
+						GameObject monster = (GameObject)Instantiate (monsterPrefab);
 
-						GameObject go = (object)H.GetResource ("zoulu", "Effect") as GameObject;
-						GameObject zoulu = (GameObject)Instantiate (go);
+						GameObject walkEffectPrefab = H.GetResource ("zoulu", "Effect") as GameObject;
+						GameObject zoulu = (GameObject)Instantiate (walkEffectPrefab);
 
-						GameObject g = (object)H.GetResource ("gongjixin", "Effect") as GameObject;
-						GameObject gongjixin = (GameObject)Instantiate (g);
+						GameObject attackEffectPrefab = H.GetResource ("gongjixin", "Effect") as GameObject;
+						GameObject gongjixin = (GameObject)Instantiate (attackEffectPrefab);
 
-						GameObject h = (object)H.GetResource ("DieEffect", "Effect") as GameObject;
-						GameObject dieEffect = (GameObject)Instantiate (h);
+						GameObject dieEffectPrefab = H.GetResource ("DieEffect", "Effect") as GameObject;
+						GameObject dieEffect = (GameObject)Instantiate (dieEffectPrefab);
 
 						GameObject bingdongObj,jiedongObj,bingdong,brokenFrozen;
 				if (data.mResName == "monster5") {
-					bingdongObj  = (object)H.GetResource ("bingdong-005", "Effect") as GameObject;
+					bingdongObj  = H.GetResource ("bingdong-005", "Effect") as GameObject;
 					bingdong = (GameObject)Instantiate (bingdongObj);
 
-					jiedongObj  = (object)H.GetResource ("jiedong-005", "Effect") as GameObject;
+					jiedongObj  = H.GetResource ("jiedong-005", "Effect") as GameObject;
 					brokenFrozen = (GameObject)Instantiate (jiedongObj);
 				}else{
-					bingdongObj  = (object)H.GetResource ("zhangchu-1", "Effect") as GameObject;
+					bingdongObj  = H.GetResource ("zhangchu-1", "Effect") as GameObject;
 					bingdong = (GameObject)Instantiate (bingdongObj);
 
-					jiedongObj  = (object)H.GetResource ("jiedong", "Effect") as GameObject;
+					jiedongObj  = H.GetResource ("jiedong", "Effect") as GameObject;
 					brokenFrozen = (GameObject)Instantiate (jiedongObj);
 				}
 						
@@ -392,8 +392,8 @@ public class GS_Game : MonoBehaviour
 						if(monster.GetComponentInChildren<Monster>().eMonsterType == Monster.MonsterType.Summon_monsters)
 							monster.GetComponentInChildren<Monster> ().mOpenX = X;
 
-						int temp = curMonsterLine;
-						while (temp == curMonsterLine) {
+						int lastLine = curMonsterLine;
+						while (lastLine == curMonsterLine) {
 								curMonsterLine = Random.Range (0, MaxMonsterLines);
 						
 						}
@@ -413,17 +413,17 @@ public class GS_Game : MonoBehaviour
 				if (playerData != null)
 				{
 						WeaponData weaponData = StaticDataMgr.mInstance.weaponDataMap [playerData.mStarshipID];
-			GameObject go = (object)H.GetResource (weaponData.mResName,"Weapon") as GameObject;
-						GameObject temp = (GameObject)Instantiate (go);
-						shipAni = temp.GetComponent<Animator> ();
-						temp.transform.parent = createShipPos;
-						createShipPos.GetComponent<SpaceShipMgr> ().mSpaceFullPower = temp.transform.GetChild (0).gameObject;
+			GameObject shipPrefab = H.GetResource (weaponData.mResName,"Weapon") as GameObject;
+						GameObject ship = (GameObject)Instantiate (shipPrefab);
+						shipAni = ship.GetComponent<Animator> ();
+						ship.transform.parent = createShipPos;
+						createShipPos.GetComponent<SpaceShipMgr> ().mSpaceFullPower = ship.transform.GetChild (0).gameObject;
 						//初始化飞船的位置
-						temp.transform.localPosition = new Vector3 (-0.02f, 1.11f, 0);
-						temp.transform.localRotation = Quaternion.Euler (Vector3.zero);
+						ship.transform.localPosition = new Vector3 (-0.02f, 1.11f, 0);
+						ship.transform.localRotation = Quaternion.Euler (Vector3.zero);
 		//获取武器安放位置
-						createPlayerPos = temp.transform.FindChild("chuanzuo").FindChild("PlayerPos");
-						if (temp != null) {
+						createPlayerPos = ship.transform.FindChild("chuanzuo").FindChild("PlayerPos");
+						if (ship != null) {
 								//激活武器管理器,及飞船管理器
 								weaponMgr.SetActive (true);
 								shipMgr.SetActive (true);
@@ -448,13 +448,13 @@ public class GS_Game : MonoBehaviour
 		if (playerData != null) {
 			playerHP = playerData.mHp/3;
 						//把角色创建到position坐标点上
-			GameObject obj = (object)H.GetResource (playerData.mResName,"PlayerPrefab") as GameObject;
-			playerObj = (GameObject)Instantiate(obj);
+			GameObject playerPrefab = H.GetResource (playerData.mResName,"PlayerPrefab") as GameObject;
+			playerObj = (GameObject)Instantiate(playerPrefab);
 			playerObj.transform.parent = createPlayerPos;
 			playerObj.transform.localPosition = new Vector3(0.208f,1.46f,0.07f);
 			
-			GameObject h = (object)H.GetResource ("jisu3", "Effect") as GameObject;
-			GameObject horome = (GameObject)Instantiate (h);
+			GameObject hormoneEffectPrefab = H.GetResource ("jisu3", "Effect") as GameObject;
+			GameObject horome = (GameObject)Instantiate (hormoneEffectPrefab);
 			horome.transform.parent = playerObj.transform.parent;
 			horome.transform.localPosition = Vector3.zero;
 			player = playerObj.GetComponent<Player>();
@@ -524,7 +524,7 @@ public class GS_Game : MonoBehaviour
 				Time.timeScale = 0.05f;
 				GlobalData.SetPassed (GlobalData.GetCurLevelID()+1);
 				GameLogic.mInstance.SwitchState (EGameState.EGS_Result);
-				GameLogic.mInstance.GetStars(winStars);
+				GameLogic.mInstance.SetStars(winStars);
 			}
 
 						Debug.Log ("Game Win");

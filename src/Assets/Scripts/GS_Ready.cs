@@ -24,9 +24,9 @@ public class GS_Ready : MonoBehaviour {
 		}
 	}
 
-	void LoadBackGround(int level){
+	void LoadBackGround(int bgIdx){
 		for (int i = 0; i < mBackGroud.Length; i++) {
-			if (i == level) {
+			if (i == bgIdx) {
 				mBackGroud [i].SetActive (true);
 			} else {
 				mBackGroud [i].SetActive (false);

@@ -109,8 +109,8 @@ public class Grenade : MonoBehaviour
         if (player == null)
             return;
         //加载手中的物体  
-        UnityEngine.Object obj = H.GetResource(weaponData.mResName, "Weapon") as UnityEngine.Object;
-        newObj = Instantiate(obj) as GameObject;
+        UnityEngine.Object prefab = H.GetResource(weaponData.mResName, "Weapon");
+        newObj = Instantiate(prefab) as GameObject;
         //把武器父节点设置成手部节点，并设置位置旋转
         newObj.transform.parent = player.gunHookPoint.transform;
         newObj.transform.localPosition = new Vector3(0.31f, -0.39f, 0.053f);
@@ -129,12 +129,12 @@ public class Grenade : MonoBehaviour
 
     public void GrenadeShoot(Vector3 targetpos)
     {
-        UnityEngine.Object obj = H.GetResource(weaponData.mResName + "1", "Weapon") as UnityEngine.Object;
-        GameObject grecard = Instantiate(obj) as GameObject;
-        grecard.transform.parent = newObj.transform.parent;
-        grecard.transform.localPosition = new Vector3(0.31f, -0.39f, 0.053f);
-        grecard.transform.localRotation = Quaternion.identity;
-        grenadeInHand = grecard.GetComponent<GrenadeInHand>();
+        UnityEngine.Object prefab = H.GetResource(weaponData.mResName + "1", "Weapon");
+        GameObject thrownGrenade = Instantiate(prefab) as GameObject;
+        thrownGrenade.transform.parent = newObj.transform.parent;
+        thrownGrenade.transform.localPosition = new Vector3(0.31f, -0.39f, 0.053f);
+        thrownGrenade.transform.localRotation = Quaternion.identity;
+        grenadeInHand = thrownGrenade.GetComponent<GrenadeInHand>();
         grenadeInHand.GrenadeMove(targetpos, this.weaponData,this.attack,this.grenadeRadius);
 
         GlobalData.SetWeaponBulletCnt(weaponData.mID, GlobalData.GetWeaponBulletCnt(weaponData.mID) - 1);

@@ -9,7 +9,7 @@ public class GrenadeInHand : MonoBehaviour
     
     public bool IsOne = false;  
     public LayerMask shootLayerMask; 
-    private float dTime = 0;
+    private float flyTime = 0;
 
     private Vector3 currentAngle;
 
@@ -74,11 +74,11 @@ public class GrenadeInHand : MonoBehaviour
         while (curGrivaty)
         {
 
-            GritySpeed.y = Gravity * (dTime += Time.deltaTime);
+            GritySpeed.y = Gravity * (flyTime += Time.deltaTime);
             transform.position += (new Vector3(MoveSpeed_X, MoveSpeed_Y, 0) + GritySpeed) * Time.deltaTime;
             transform.position = new Vector3(transform.position.x, transform.position.y, -1.5f);
 
-            currentAngle.z = Mathf.Atan((MoveSpeed_Y + GritySpeed.y) / MoveSpeed_X) * 57.29578f;
+            currentAngle.z = Mathf.Atan((MoveSpeed_Y + GritySpeed.y) / MoveSpeed_X) * Mathf.Rad2Deg;
 
             transform.eulerAngles = 10 * currentAngle;
             yield return null;

@@ -186,8 +186,8 @@ public class Weapon : MonoBehaviour
         }
 
         //加载手中的物体   
-        UnityEngine.Object obj = H.GetResource(weaponData.mResName, "Weapon") as UnityEngine.Object;
-        GameObject go = Instantiate(obj) as GameObject;
+        UnityEngine.Object prefab = H.GetResource(weaponData.mResName, "Weapon");
+        GameObject go = Instantiate(prefab) as GameObject;
 
         //把武器父节点设置成手部节点，并设置位置旋转
         go.transform.parent = player.gunHookPoint.transform;
@@ -200,17 +200,17 @@ public class Weapon : MonoBehaviour
 
         if (weaponData.mResName == "qiang11" || weaponData.mResName == "qiang21" || weaponData.mResName == "qiang31")
         {
-            UnityEngine.Object obj1 = H.GetResource(weaponData.mResName + "1", "Weapon") as UnityEngine.Object;
-            GameObject go1 = Instantiate(obj1) as GameObject;
-            go1.transform.parent = player.gunHookPoint1.transform;
-            go1.transform.localPosition = Vector3.zero;
-            go1.transform.localRotation = Quaternion.Euler(0, 0, 20);
-            go1.transform.localScale = new Vector3(1,1,1);
+            UnityEngine.Object secondPrefab = H.GetResource(weaponData.mResName + "1", "Weapon");
+            GameObject secondGun = Instantiate(secondPrefab) as GameObject;
+            secondGun.transform.parent = player.gunHookPoint1.transform;
+            secondGun.transform.localPosition = Vector3.zero;
+            secondGun.transform.localRotation = Quaternion.Euler(0, 0, 20);
+            secondGun.transform.localScale = new Vector3(1,1,1);
 
-            bindWeaponInHand.firePos[1] = go1.gameObject.transform.FindChild("FirePoint").transform;
-            bindWeaponInHand.fireImage[1] = go1.gameObject.transform.FindChild("sheji-00111").gameObject;
-            bindWeaponInHand.weaponPos[1] = go1.gameObject.transform.FindChild("StarPos").gameObject;
-            bindWeaponInHand.secondGun = go1;
+            bindWeaponInHand.firePos[1] = secondGun.gameObject.transform.FindChild("FirePoint").transform;
+            bindWeaponInHand.fireImage[1] = secondGun.gameObject.transform.FindChild("sheji-00111").gameObject;
+            bindWeaponInHand.weaponPos[1] = secondGun.gameObject.transform.FindChild("StarPos").gameObject;
+            bindWeaponInHand.secondGun = secondGun;
 
         }
     }
@@ -242,9 +242,7 @@ public class Weapon : MonoBehaviour
 
     public Vector3 AngleCnt(Vector3 toPos_Screen, Vector3 starPos_Screen,int i)
     {
-        Vector3 dir;
-        Vector3 A = starPos_Screen;
-        Vector3 B = toPos_Screen - A;
+        Vector3 dir = toPos_Screen - starPos_Screen;
 
         if(i > 0)
         {
@@ -257,15 +255,13 @@ public class Weapon : MonoBehaviour
             {
                 q = Quaternion.Euler(0, 0, -Random.Range(1f, 5f));
             }        
-            B = q * B;
+            dir = q * dir;
         }
         else
         {
             Quaternion q = Quaternion.Euler(0, 0, Random.Range(-2f, 2f)); //旋转角度范围4度
-            B = q * B;
+            dir = q * dir;
         }
-        dir = B;
-
         return dir;
 
     }
@@ -283,10 +279,10 @@ public class Weapon : MonoBehaviour
         {
             bindWeaponInHand.OnPlaySound();
 
-            Vector3 aaaa = Camera.main.WorldToScreenPoint(bindWeaponInHand.weaponPos[i].transform.position);
-            Vector3 w = AngleCnt(toPos_Screen, aaaa,i);
+            Vector3 weaponPos_Screen = Camera.main.WorldToScreenPoint(bindWeaponInHand.weaponPos[i].transform.position);
+            Vector3 shootDir = AngleCnt(toPos_Screen, weaponPos_Screen,i);
             
-            Ray ray = new Ray(bindWeaponInHand.firePos[i].position, w);       
+            Ray ray = new Ray(bindWeaponInHand.firePos[i].position, shootDir);       
             RaycastHit[] hitInfoList = Physics.RaycastAll(ray, 100, shootLayerMask); // 注意第二个参数最大射程 这是子弹最穿越距离
             SortHitInfoList(ref hitInfoList);
             if (hitInfoList.Length > 0)  
@@ -294,27 +290,27 @@ public class Weapon : MonoBehaviour
                 int totalCnt = Mathf.Min(hitInfoList.Length, weaponData.mBulletHitThroughCnt + 1); //穿透数量              
                 for (int j = 0; j < totalCnt; j++)
                 {
-                    if (hitInfoList[j].collider.gameObject.layer == 9)   //layer9-monster layer 10-Wall layer 14-MonsterHitBox
+                    if (hitInfoList[j].collider.gameObject.layer == (int)ELayerDef.ELD_Monster)   //layer9-monster layer 10-Wall layer 14-MonsterHitBox
                     {
-                        float time2 = hitInfoList[j].distance / weaponData.mBulletSpeed;   //计算子弹消失时间
+                        float flyTime = hitInfoList[j].distance / weaponData.mBulletSpeed;   //计算子弹消失时间
                         Monster m = (hitInfoList[j].collider.gameObject).GetComponentInChildren<Monster>();
 
                         m.gameObject.GetComponent<Animator>().SetFloat("BehitBackOff", weaponData.mHitBackOff);
-                        m.Behit(currAttack, time2);
-                            BulletMgr.mInstance.CreateFireOnMonsterEffect(m.monsterData.mBehitEffect, hitInfoList[j].point, time2);
+                        m.Behit(currAttack, flyTime);
+                            BulletMgr.mInstance.CreateFireOnMonsterEffect(m.monsterData.mBehitEffect, hitInfoList[j].point, flyTime);
 
                         if (j == 0 && weaponData.mBulletExplodeRadiusN[9] > 0)
                         {
                             RaycastHit[] monsterColldierList = Physics.SphereCastAll(hitInfoList[j].point,
                                 weaponData.mBulletExplodeRadiusN[9],
-                                w, 0, shootLayerMask);
-                            for (int w2 = 0; w2 < monsterColldierList.Length; w2++)
+                                shootDir, 0, shootLayerMask);
+                            for (int k = 0; k < monsterColldierList.Length; k++)
                             {
-                                Monster m1 = (monsterColldierList[w2].collider.gameObject).GetComponentInChildren<Monster>();
+                                Monster m1 = (monsterColldierList[k].collider.gameObject).GetComponentInChildren<Monster>();
                                 if (m1 != null && m1 != m)
                                 {
                                     m1.gameObject.GetComponent<Animator>().SetFloat("BehitBackOff", weaponData.mHitBackOff);
-                                    m1.Behit(currAttack, time2);
+                                    m1.Behit(currAttack, flyTime);
                                 }
                             }                       
                         }
@@ -323,28 +319,28 @@ public class Weapon : MonoBehaviour
                         {
                             BulletMgr.mInstance.FireABullet(weaponData.mBulletName,
                                 bindWeaponInHand.firePos[i].position,
-                                hitInfoList[j].point, time2);
+                                hitInfoList[j].point, flyTime);
                         }
                     }
-                    else if (hitInfoList[j].collider.gameObject.layer == 10)
+                    else if (hitInfoList[j].collider.gameObject.layer == (int)ELayerDef.ELD_Ground)
                     {
-                        float time2 = hitInfoList[j].distance / weaponData.mBulletSpeed;   //计算子弹消失时间
-                        BulletMgr.mInstance.FireABullet(weaponData.mBulletName, bindWeaponInHand.firePos[i].position, hitInfoList[j].point, time2);
-                        BulletMgr.mInstance.CreateFireOnGroundEffectNew(weaponData.mFireOnGroundEffectName, hitInfoList[j].point, time2);
+                        float flyTime = hitInfoList[j].distance / weaponData.mBulletSpeed;   //计算子弹消失时间
+                        BulletMgr.mInstance.FireABullet(weaponData.mBulletName, bindWeaponInHand.firePos[i].position, hitInfoList[j].point, flyTime);
+                        BulletMgr.mInstance.CreateFireOnGroundEffectNew(weaponData.mFireOnGroundEffectName, hitInfoList[j].point, flyTime);
 
                         //产生地面子弹爆炸
                         if (weaponData.mBulletExplodeRadiusN[9] > 0)
                         {
                             RaycastHit[] monsterColldierList = Physics.SphereCastAll(hitInfoList[j].point,
                                 weaponData.mBulletExplodeRadiusN[9],
-                                w, 0, shootLayerMask);
-                            for (int w2 = 0; w2 < monsterColldierList.Length; w2++)
+                                shootDir, 0, shootLayerMask);
+                            for (int k = 0; k < monsterColldierList.Length; k++)
                             {
-                                Monster m1 = (monsterColldierList[w2].collider.gameObject).GetComponent<Monster>();
+                                Monster m1 = (monsterColldierList[k].collider.gameObject).GetComponent<Monster>();
                                 if (m1 != null)
                                 {
                                     m1.gameObject.GetComponent<Animator>().SetFloat("BehitBackOff", weaponData.mHitBackOff);
-                                    m1.Behit(currAttack, time2);
+                                    m1.Behit(currAttack, flyTime);
                                 }
                             }
 

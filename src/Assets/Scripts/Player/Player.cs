@@ -164,9 +164,9 @@ public class Player : MonoBehaviour
         }
     }
 
-    public void OnHormoneActive(bool tag)
+    public void OnHormoneActive(bool active)
     {
-        if (!tag)
+        if (!active)
         {
             foreach(SpriteRenderer sr in mSpriteList)
             {
