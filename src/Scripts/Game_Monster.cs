@@ -60,8 +60,8 @@ public class Monster : MonoBehaviour
 
 	public TriggerType triggerType;
 
-    private float mAttackTime;
-    private float mAttackTimeSum;
+    private float mSummonPosX;
+    private float mFarAttackPosX;
 
 	public bool mFarAttack = true;
 	public bool mSummonAttack = true;
@@ -117,9 +117,9 @@ public class Monster : MonoBehaviour
     void Start()
     {
 
-		mAttackTime = Random.Range (1.5f,1.6f);
-		mAttackTimeSum = Random.Range (4.93f, 6.3f);
-        mAttackNum = (int)(Random.Range(2, 4));
+		mSummonPosX = Random.Range (1.5f,1.6f);
+		mFarAttackPosX = Random.Range (4.93f, 6.3f);
+        mAttackNum = Random.Range(2, 4);
     }
 
     //开关特效
@@ -155,7 +155,7 @@ public class Monster : MonoBehaviour
                 mFarAttack = false;
             }
 
-            if ((mAttackTimeSum >= transform.parent.transform.position.x) && (mFarAttack == true)) 
+            if ((mFarAttackPosX >= transform.parent.transform.position.x) && (mFarAttack == true)) 
 			{
                 animator.SetFloat("WalkSpeed", 0.0f);
 			} 
@@ -167,7 +167,7 @@ public class Monster : MonoBehaviour
 			transform.localPosition = new Vector3 (4.65f, -1.07f, 0);
 
             //当前位置靠近召唤点
-            if (mAttackTime >= transform.parent.transform.position.x && bossState == BossState.Front_Go &&isBossBack == false)
+            if (mSummonPosX >= transform.parent.transform.position.x && bossState == BossState.Front_Go &&isBossBack == false)
             {
                 isBossBack = true;
                 bossState = BossState.Summon_Monster;
@@ -235,8 +235,8 @@ public class Monster : MonoBehaviour
 		attack = (int)(data.mAttack * GameLogic.sCurLevelData.mMonsterAttackRatio);
         animator.SetFloat("AttackInterval", data.mAttackInterval);
 
-		GameObject tempObject = H.GetResource(monsterData.mResName + "sprite","MonsterPrefabs") as GameObject;
-        monsterSprite = (GameObject)Instantiate(tempObject);
+		GameObject spritePrefab = H.GetResource(monsterData.mResName + "sprite","MonsterPrefabs") as GameObject;
+        monsterSprite = (GameObject)Instantiate(spritePrefab);
         monsterSprite.transform.SetParent(monsterSpriteRoot.transform);
         monsterSprite.GetComponent<Image>().SetNativeSize();
 
@@ -396,7 +396,7 @@ public class Monster : MonoBehaviour
                 animator.CrossFade("Die", 0.2f);
                 mDieEffect.SetActive(true);
 
-                (this.gameObject.transform.parent.gameObject.GetComponent<BoxCollider>() as Collider).enabled = false;
+                this.gameObject.transform.parent.gameObject.GetComponent<BoxCollider>().enabled = false;
                 GS_Game.mInstance.OnMonsterDie(this.gameObject.transform.parent.position);
                 dead = true;
 

@@ -135,7 +135,7 @@ public class DiaLogMgr : MonoBehaviour {
             {
                 mArrow[0].SetActive(true);
                 mArrow[1].SetActive(true);
-                mDiaLog = StaticDataMgr.mInstance.diaLogDataMap[(int)mDiaLog.mEventTriggerNum];
+                mDiaLog = StaticDataMgr.mInstance.diaLogDataMap[mDiaLog.mEventTriggerNum];
             }
             else
             {

@@ -15,10 +15,10 @@ public class ShipAway : StateMachineBehaviour {
     override public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
         if (stateInfo.normalizedTime > 0.8f) {
             shipSpeed += 5 * Time.deltaTime;
-            var va = animator.gameObject.transform.parent.transform.position;
-            va.x -= shipSpeed * Time.deltaTime;
-            va.y += 0.5f * Time.deltaTime;
-            animator.gameObject.transform.parent.transform.position = va;
+            var shipPos = animator.gameObject.transform.parent.transform.position;
+            shipPos.x -= shipSpeed * Time.deltaTime;
+            shipPos.y += 0.5f * Time.deltaTime;
+            animator.gameObject.transform.parent.transform.position = shipPos;
             CameraShake.mInstance.shakeFlag = false;
             GameLogic.mInstance.isEnd = true;
         }

@@ -166,8 +166,7 @@ public class SpaceShipMgr : MonoBehaviour
     public void OnClickShip()
     {
         PlayerData playerData = StaticDataMgr.mInstance.playerDataMap[MenuMgr.mCurShowPlayerID];
-        int sCD = WeaponMgr.mInstance.starShipCDStarCur;
-        if (sCD < 10)
+        if (WeaponMgr.mInstance.starShipCDStarCur < 10)
         {
             return;
         }

@@ -10,10 +10,10 @@ public class BulletEffect : MonoBehaviour {
 	void OnEnable(){
 	}
 
-	public void OnActive(float Time)
+	public void OnActive(float delay)
 	{
 		if (gameObject.activeInHierarchy) {
-			Invoke ("OnDelayActive", Time);
+			Invoke ("OnDelayActive", delay);
 		}
 	}
 	

@@ -57,11 +57,8 @@ public class DiaLogScenesEnter : MonoBehaviour {
 
 	public void OnShowEveryDayReward(){
 		int tagRewardCnt = GlobalData.GetDayRewardCnt ();
-		int tagYear = TimeMgr.mInstance.mTime.Year;
-		int tagMonth = TimeMgr.mInstance.mTime.Month;
-		int tagDay = TimeMgr.mInstance.mTime.Day;
-		for(int i =0;i<3;i++){
-			if(i < tagRewardCnt%3){
+		for(int i =0;i<GlobalData.RewardDayCnt;i++){
+			if(i < tagRewardCnt%GlobalData.RewardDayCnt){
 				mDailyReward[i].ShowReward( StaticDataMgr.mInstance.rewardDataMap[i+1].mID, StaticDataMgr.mInstance.rewardDataMap[i+1].mRewardCnt ,true);
 
 			}else{
@@ -71,19 +68,18 @@ public class DiaLogScenesEnter : MonoBehaviour {
 	}
 
 	public void OnClickGetReward(){
-		int tagRewardCnt = GlobalData.GetDayRewardCnt ();
 		int tagYear = TimeMgr.mInstance.mTime.Year;
 		int tagMonth = TimeMgr.mInstance.mTime.Month;
 		int tagDay = TimeMgr.mInstance.mTime.Day;
 		GlobalData.SetCurDayRewardTag (tagYear.ToString () + tagMonth.ToString ("00") + tagDay.ToString ("00"));
-		GlobalData.AddCoin (StaticDataMgr.mInstance.rewardDataMap [GlobalData.GetDayRewardCnt () % 3 + 1].mRewardCnt);
+		GlobalData.AddCoin (StaticDataMgr.mInstance.rewardDataMap [GlobalData.GetDayRewardCnt () % GlobalData.RewardDayCnt + 1].mRewardCnt);
 		GlobalData.SetDayRewardCnt ();
 		OnShowEveryDayReward ();
 		mGetButton.SetActive (false);
 		mGoNextButton.SetActive (true);
 
 		SoundEffectMgr.mInstance.OnPlaySoundEffect ("ButtonClick1");
-		if (GlobalData.GetDayRewardCnt () % 3 != 0) {
+		if (GlobalData.GetDayRewardCnt () % GlobalData.RewardDayCnt != 0) {
 			OnPlaySound ("Reward1");
 		} else {
 			OnPlaySound ("Reward2");
