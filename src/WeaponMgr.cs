@@ -87,9 +87,9 @@ public class WeaponMgr : MonoBehaviour
 			itemImage[i].fillAmount = 1;
 		}
 
-		itemImage[0].transform.parent.gameObject.SetActive (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData ("item" + 1, GlobalData.GetWorldMapPos()) == 0 ? false : true);
-		itemImage [1].transform.parent.gameObject.SetActive (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData ("item" + 2, GlobalData.GetWorldMapPos()) == 0 ? false : true);
-		itemImage [2].transform.parent.gameObject.SetActive (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData ("item" + 3, GlobalData.GetWorldMapPos()) == 0 ? false : true);
+		itemImage[0].transform.parent.gameObject.SetActive (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData ("item" + 1, GlobalData.GetWorldMapPos()) != 0);
+		itemImage [1].transform.parent.gameObject.SetActive (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData ("item" + 2, GlobalData.GetWorldMapPos()) != 0);
+		itemImage [2].transform.parent.gameObject.SetActive (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData ("item" + 3, GlobalData.GetWorldMapPos()) != 0);
 	}
 
 	IEnumerator StarShipCD(int i,float time)

@@ -1,4 +1,4 @@
-// The Game scene's jobs (G1-G13) through GameLogic and GS_Game as the host's scene joins them, then the rules they
+// The Game scene's jobs through GameLogic and GS_Game as the host's scene joins them, then the rules they
 // rest on. Levels start as the world map starts them; a test that brings its own monsters holds the waves back as
 // the tutorial dialog does (GS_Game.isFinishedTalk) and calls them up with GS_Game.CreateSummonMonster.
 using System;
@@ -74,7 +74,7 @@ public class GameTests
     // ---- the jobs ----
 
     [Fact]
-    public void G1_LevelStartLandsTheShipSeatsTheArmedHeroAndTalksTheTutorialBeforeTheWaves()
+    public void LevelStartLandsTheShipSeatsTheArmedHeroAndTalksTheTutorialBeforeTheWaves()
     {
         StartLevel(1);
         Host.Run(1);
@@ -97,7 +97,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G2_WavesComeWithTheirLabelProgressBarAndMinimapIcons()
+    public void WavesComeWithTheirLabelProgressBarAndMinimapIcons()
     {
         GS_Game game = Play(4, quiet: false);
         Host.Run(5.5f);
@@ -114,7 +114,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G3_MonstersHurtTheHeroByBlowsFireballsAndFlyingAttacks()
+    public void MonstersHurtTheHeroByBlowsFireballsAndFlyingAttacks()
     {
         Play(1);
         // A walker strikes at the ship, monster2 throws fireballs from afar, a flyer swoops at the ship.
@@ -132,7 +132,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G3_TheBossStopsAndSummonsMonstersThatRollInOpenAndBurstOnTheShip()
+    public void TheBossStopsAndSummonsMonstersThatRollInOpenAndBurstOnTheShip()
     {
         Play(1);
         Monster boss = Spawn(4);
@@ -157,7 +157,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G4_TheGunHitsWhereTheFingerIsSpendsItsClipReloadsSavesTheAmmoAndSwitchesWhenEmpty()
+    public void TheGunHitsWhereTheFingerIsSpendsItsClipReloadsSavesTheAmmoAndSwitchesWhenEmpty()
     {
         Play(1, () => Guns(2));
         Click("Gun2");
@@ -182,7 +182,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G5_TappingAGunIconTakesThatGunInHand()
+    public void TappingAGunIconTakesThatGunInHand()
     {
         GS_Game game = Play(1, () => Guns(3));
         Click("Gun2");
@@ -198,7 +198,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G6_AGrenadeFliesToTheFingerHurtsWhereItLandsIsCountedAndCoolsDown()
+    public void AGrenadeFliesToTheFingerHurtsWhereItLandsIsCountedAndCoolsDown()
     {
         GS_Game game = Play(4, () => { GlobalData.SetWroldMapPos(4); GlobalData.SetWeaponBulletCnt(501, 3); });
         Monster m = Spawn(5, 3.2f, -2);
@@ -218,7 +218,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G7_AtFullChargeTheStarshipStrikesEveryGroundMonsterThenRecharges()
+    public void AtFullChargeTheStarshipStrikesEveryGroundMonsterThenRecharges()
     {
         Play(5, () => { GlobalData.SetWroldMapPos(5); GlobalData.SetShipPower(1001, 10); });
         Monster boss = Spawn(4), flyer = Spawn(3, 4, 1);
@@ -237,7 +237,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G8_ShieldHormoneAndFreezeItemsWorkForTheirTime()
+    public void ShieldHormoneAndFreezeItemsWorkForTheirTime()
     {
         Play(8, () => { GlobalData.SetWroldMapPos(8); for (int i = 1; i <= 3; i++) GlobalData.AddItem(i, 1); });
         Monster m = Spawn(1, 4);
@@ -262,7 +262,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G9_AKilledMonsterDropsCoinsThatFlyIntoTheWallet()
+    public void AKilledMonsterDropsCoinsThatFlyIntoTheWallet()
     {
         Play(1);
         int coins = GlobalData.GetCoin();
@@ -275,7 +275,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G10_PauseHoldsTheBattleContinueResumesRestartAndBackLeave()
+    public void PauseHoldsTheBattleContinueResumesRestartAndBackLeave()
     {
         Play(1);
         Monster m = Spawn(1, 4);
@@ -300,7 +300,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G11_WinningShowsTheStarsOpensTheNextLevelAndAwardsCoinsLosingShowsTheLoss()
+    public void WinningShowsTheStarsOpensTheNextLevelAndAwardsCoinsLosingShowsTheLoss()
     {
         Play(1, quiet: false);
         Win();
@@ -324,7 +324,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G12_LevelsStartFinishAndFailInTheAnalytics()
+    public void LevelsStartFinishAndFailInTheAnalytics()
     {
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
@@ -345,7 +345,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G13_ARewardedAdInBattlePausesAndPaysTheServerRewardWhenWatched()
+    public void ARewardedAdInBattlePausesAndPaysTheServerRewardWhenWatched()
     {
         Play(1);
         int coins = GlobalData.GetCoin();

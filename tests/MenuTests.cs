@@ -1,4 +1,4 @@
-// The menu jobs (M1-M14) through MenuMgr as the Menu scene joins it, and the rules they rest on.
+// The menu jobs through MenuMgr as the Menu scene joins it, and the rules they rest on.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -25,7 +25,7 @@ public class MenuTests
     static WeaponData Weapon(int id) { return StaticDataMgr.mInstance.weaponDataMap[id]; }
 
     [Fact]
-    public void M1_EnteringShowsLabelsWalletMapWithStarsAndSpecialLevels()
+    public void EnteringShowsLabelsWalletMapWithStarsAndSpecialLevels()
     {
         MenuState_Main m = Menu(11, 0, () => GlobalData.SetLevelStars(1, 3));
 
@@ -45,7 +45,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M1_ItemsOpenByMapPositionAndEachOpenedItemIsGivenOnce()
+    public void ItemsOpenByMapPositionAndEachOpenedItemIsGivenOnce()
     {
         MenuState_Main m = Menu(6);
         Assert.Equal(new[] { true, false, false }, m.itemList.Select(i => i.activeSelf));
@@ -59,7 +59,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M2_BrowsingHeroesAndUnlockingOneForCoins()
+    public void BrowsingHeroesAndUnlockingOneForCoins()
     {
         MenuState_Main m = Menu(1, 2000);
         Assert.False(m.leftPlayerButton.interactable);
@@ -86,7 +86,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M3_LoadoutShowsLocksUpgradeArrowsAndShipPower()
+    public void LoadoutShowsLocksUpgradeArrowsAndShipPower()
     {
         MenuState_Main m = Menu(5, 50);
         Assert.False(m.shipSignLock.activeSelf);
@@ -103,7 +103,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M4_UpgradePanelOpensOnAGunAndStepsThroughTheUnlockedWeapons()
+    public void UpgradePanelOpensOnAGunAndStepsThroughTheUnlockedWeapons()
     {
         MenuState_Main m = Menu(5);
         Click("weapon1");
@@ -125,7 +125,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M5_UpgradesCostTheCurrentLevelsPriceAndStopAtTen()
+    public void UpgradesCostTheCurrentLevelsPriceAndStopAtTen()
     {
         MenuState_Main m = Menu(5, 100000);
         Click("weapon1");
@@ -154,7 +154,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M6_TapBuysAClipHoldFillsUpGrenadesAndShipPowerToo()
+    public void TapBuysAClipHoldFillsUpGrenadesAndShipPowerToo()
     {
         MenuState_Main m = Menu(5, 1000);
         Click("weapon1", "bulentcntadd");
@@ -181,7 +181,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M6_AClipIsProratedNearTheMaximumAndUnlimitedGunsStopAt999()
+    public void AClipIsProratedNearTheMaximumAndUnlimitedGunsStopAt999()
     {
         MenuState_Main m = Menu(5, 1000);
         GlobalData.SetWeaponBulletCnt(2, 290);
@@ -200,7 +200,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M7_EquipUpToThreeGunsAndNeverTheLastOneOff()
+    public void EquipUpToThreeGunsAndNeverTheLastOneOff()
     {
         MenuState_Main m = Menu(9);
         Click("weapon1", "weaponchosed");
@@ -222,7 +222,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M8_ItemsAreBoughtUpToTheirMaximum()
+    public void ItemsAreBoughtUpToTheirMaximum()
     {
         MenuState_Main m = Menu(8, 5000);
         Click("itemicon");
@@ -236,7 +236,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M9_BackClosesAPanelOrTheMapThenLeavesForTheStartScene()
+    public void BackClosesAPanelOrTheMapThenLeavesForTheStartScene()
     {
         MenuState_Main m = Menu();
         Click("weapon0", "back");
@@ -255,7 +255,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M10_TheMapNeedsAGunAndALevelButtonStartsThatLevel()
+    public void TheMapNeedsAGunAndALevelButtonStartsThatLevel()
     {
         MenuState_Main m = Menu(3);
         GlobalData.SetSelectWeapon(1, new[] { 0, 0, 0 });
@@ -277,7 +277,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M11_AStoryDialogPlaysOnceForTheMapPosition()
+    public void AStoryDialogPlaysOnceForTheMapPosition()
     {
         Menu(2);
         DiaLogMgr d = DiaLogMgr.mInstance;
@@ -295,7 +295,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M12_ATipShowsForASecondAndALockedWeaponGivesTip110()
+    public void ATipShowsForASecondAndALockedWeaponGivesTip110()
     {
         MenuState_Main m = Menu(1, 1000);
         Host.Hold("weapon3", 1f);
@@ -323,7 +323,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M13_TheRewardedAdPaysOnlyWhenFinished()
+    public void TheRewardedAdPaysOnlyWhenFinished()
     {
         Menu();
         Click("ad");
@@ -335,7 +335,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M14_TheCoinButtonAdds20000()
+    public void TheCoinButtonAdds20000()
     {
         Menu();
         Click("coin");

@@ -1,4 +1,4 @@
-// B1-B6: the data, the save, the server config, the daily reward and the start screen, as the example runs them.
+// The data, the save, the server config, the daily reward and the start screen, as the example runs them.
 using System.IO;
 using System.Linq;
 using System.Text.Json;

@@ -154,7 +154,7 @@ public class Weapon : MonoBehaviour
         if (this.gameObject.name == "Weapon3" || this.gameObject.name == "Weapon4")
         {              
             weaponIcon.gameObject.SetActive
-                    (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(   StaticDataMgr.mInstance.weaponDataMap[playerData.mGrenadeID].mResName,GlobalData.GetWorldMapPos()) == 0 ? false : true);         
+                    (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(   StaticDataMgr.mInstance.weaponDataMap[playerData.mGrenadeID].mResName,GlobalData.GetWorldMapPos()) != 0);         
         }     
     }
 
@@ -168,7 +168,7 @@ public class Weapon : MonoBehaviour
         if (this.gameObject.name == "Weapon3" || this.gameObject.name == "Weapon4")
         {
             weaponIcon.gameObject.SetActive
-                    (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(StaticDataMgr.mInstance.weaponDataMap[playerData.mStarshipID].mResName, GlobalData.GetWorldMapPos()) == 0 ? false : true);
+                    (ItemLockMrg.mInstance.GetItemsLockTagFromXmlData(StaticDataMgr.mInstance.weaponDataMap[playerData.mStarshipID].mResName, GlobalData.GetWorldMapPos()) != 0);
         }
     }
 
